@@ -1,0 +1,265 @@
+// Stand-in for the Firebase Realtime Database (Firebase.Database), a server: one in-memory tree shared by the
+// process. Integers read back as long. Tasks complete on the thread pool; ValueChanged handlers are called on
+// the main thread, with the current value when added and again whenever the value at their path changes.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json;
+using System.Threading.Tasks;
+
+namespace Firebase.Database
+{
+    public sealed class FirebaseDatabase
+    {
+        public static FirebaseDatabase DefaultInstance { get; } = new FirebaseDatabase();
+
+        public DatabaseReference RootReference { get { return new DatabaseReference(string.Empty); } }
+    }
+
+    public sealed class ValueChangedEventArgs : EventArgs
+    {
+        public ValueChangedEventArgs(DataSnapshot snapshot) { Snapshot = snapshot; }
+
+        public DataSnapshot Snapshot { get; private set; }
+    }
+
+    public sealed class DatabaseReference
+    {
+        private readonly string path;
+
+        internal DatabaseReference(string path) { this.path = path; }
+
+        public string Key { get { return path.Length == 0 ? null : path.Substring(path.LastIndexOf('/') + 1); } }
+
+        public DatabaseReference Child(string pathString)
+        {
+            string child = pathString.Trim('/');
+            return new DatabaseReference(path.Length == 0 ? child : path + "/" + child);
+        }
+
+        public Task<DataSnapshot> GetValueAsync() { return Task.Run(() => Tree.Snapshot(path)); }
+
+        public Task SetValueAsync(object value) { return Task.Run(() => Tree.Set(path, Tree.Normalize(value))); }
+
+        public Task SetRawJsonValueAsync(string jsonValue) { return Task.Run(() => Tree.Set(path, Tree.FromJson(jsonValue))); }
+
+        public event EventHandler<ValueChangedEventArgs> ValueChanged
+        {
+            add { Tree.AddListener(path, value); }
+            remove { Tree.RemoveListener(path, value); }
+        }
+
+        public override string ToString() { return "https://stand-in.firebaseio.com/" + path; }
+    }
+
+    public sealed class DataSnapshot
+    {
+        private readonly string path;
+        private readonly object data;
+
+        internal DataSnapshot(string path, object data)
+        {
+            this.path = path;
+            this.data = data;
+        }
+
+        public string Key { get { return path.Length == 0 ? null : path.Substring(path.LastIndexOf('/') + 1); } }
+
+        public bool Exists { get { return data != null; } }
+
+        public object Value { get { return Tree.Copy(data); } }
+
+        public DataSnapshot Child(string pathString)
+        {
+            object node = data;
+            foreach (var key in pathString.Split('/'))
+            {
+                node = node is Dictionary<string, object> d && d.TryGetValue(key, out object next) ? next : null;
+            }
+            return new DataSnapshot(path + "/" + pathString, node);
+        }
+
+        public IEnumerable<DataSnapshot> Children
+        {
+            get
+            {
+                if (!(data is Dictionary<string, object> d)) return new DataSnapshot[0];
+                return d.Keys.OrderBy(k => k, StringComparer.Ordinal).Select(k => new DataSnapshot(path + "/" + k, d[k])).ToArray();
+            }
+        }
+
+        public string GetRawJsonValue() { return data == null ? null : JsonSerializer.Serialize(Tree.Copy(data)); }
+    }
+
+    internal static class Tree
+    {
+        private sealed class Listener
+        {
+            public string path;
+            public EventHandler<ValueChangedEventArgs> handler;
+            public string last;
+        }
+
+        private static readonly object gate = new object();
+        private static Dictionary<string, object> root = new Dictionary<string, object>();
+        private static readonly List<Listener> listeners = new List<Listener>();
+
+        internal static DataSnapshot Snapshot(string path)
+        {
+            lock (gate) return new DataSnapshot(path, Copy(Find(path)));
+        }
+
+        private static object Find(string path)
+        {
+            object node = root;
+            if (path.Length == 0) return node;
+            foreach (var key in path.Split('/'))
+            {
+                node = node is Dictionary<string, object> d && d.TryGetValue(key, out object next) ? next : null;
+                if (node == null) return null;
+            }
+            return node;
+        }
+
+        internal static void Set(string path, object value)
+        {
+            var changed = new List<Listener>();
+            lock (gate)
+            {
+                if (path.Length == 0) root = value as Dictionary<string, object> ?? new Dictionary<string, object>();
+                else
+                {
+                    string[] keys = path.Split('/');
+                    var node = root;
+                    for (int i = 0; i < keys.Length - 1; i++)
+                    {
+                        if (!(node.TryGetValue(keys[i], out object next) && next is Dictionary<string, object> d))
+                        {
+                            if (value == null) return;
+                            d = new Dictionary<string, object>();
+                            node[keys[i]] = d;
+                        }
+                        node = d;
+                    }
+                    if (value == null || (value is Dictionary<string, object> empty && empty.Count == 0)) node.Remove(keys[keys.Length - 1]);
+                    else node[keys[keys.Length - 1]] = value;
+                }
+                foreach (var l in listeners)
+                {
+                    string now = Json(Find(l.path));
+                    if (now != l.last)
+                    {
+                        l.last = now;
+                        changed.Add(l);
+                    }
+                }
+            }
+            foreach (var l in changed) Raise(l);
+        }
+
+        internal static void AddListener(string path, EventHandler<ValueChangedEventArgs> handler)
+        {
+            Listener l;
+            lock (gate)
+            {
+                l = new Listener { path = path, handler = handler, last = Json(Find(path)) };
+                listeners.Add(l);
+            }
+            Raise(l);
+        }
+
+        internal static void RemoveListener(string path, EventHandler<ValueChangedEventArgs> handler)
+        {
+            lock (gate)
+            {
+                int i = listeners.FindIndex(x => x.path == path && x.handler == handler);
+                if (i >= 0) listeners.RemoveAt(i);
+            }
+        }
+
+        private static void Raise(Listener l)
+        {
+            UnityEngine.Player.Post(() =>
+            {
+                DataSnapshot snapshot;
+                lock (gate)
+                {
+                    if (!listeners.Contains(l)) return;
+                    snapshot = new DataSnapshot(l.path, Copy(Find(l.path)));
+                }
+                l.handler(null, new ValueChangedEventArgs(snapshot));
+            });
+        }
+
+        private static string Json(object node) { return node == null ? null : JsonSerializer.Serialize(node); }
+
+        // The value types the database keeps: long, double, bool, string, and string-keyed dictionaries.
+        internal static object Normalize(object value)
+        {
+            switch (value)
+            {
+                case null: return null;
+                case string s: return s;
+                case bool b: return b;
+                case int or long or short or byte or uint: return Convert.ToInt64(value);
+                case float or double or decimal: return Convert.ToDouble(value);
+                case IDictionary dict:
+                    var d = new Dictionary<string, object>();
+                    foreach (DictionaryEntry e in dict)
+                    {
+                        object v = Normalize(e.Value);
+                        if (v != null) d[e.Key.ToString()] = v;
+                    }
+                    return d;
+                case IEnumerable list:
+                    var l = new Dictionary<string, object>();
+                    int i = 0;
+                    foreach (var item in list) l[(i++).ToString()] = Normalize(item);
+                    return l;
+                default: throw new DatabaseException("Invalid value type " + value.GetType().Name);
+            }
+        }
+
+        internal static object FromJson(string json) { return json == null ? null : FromElement(JsonDocument.Parse(json).RootElement); }
+
+        private static object FromElement(JsonElement e)
+        {
+            switch (e.ValueKind)
+            {
+                case JsonValueKind.Object:
+                    var d = new Dictionary<string, object>();
+                    foreach (var p in e.EnumerateObject())
+                    {
+                        object v = FromElement(p.Value);
+                        if (v != null) d[p.Name] = v;
+                    }
+                    return d;
+                case JsonValueKind.Array:
+                    var l = new Dictionary<string, object>();
+                    int i = 0;
+                    foreach (var item in e.EnumerateArray()) l[(i++).ToString()] = FromElement(item);
+                    return l;
+                case JsonValueKind.String: return e.GetString();
+                case JsonValueKind.Number: return e.TryGetInt64(out long n) ? (object)n : e.GetDouble();
+                case JsonValueKind.True: return true;
+                case JsonValueKind.False: return false;
+                default: return null;
+            }
+        }
+
+        // Arrays are kept as objects keyed 0, 1, ...; a value read back turns such a node into a list.
+        internal static object Copy(object node)
+        {
+            if (!(node is Dictionary<string, object> d)) return node;
+            bool isList = d.Count > 0 && Enumerable.Range(0, d.Count).All(i => d.ContainsKey(i.ToString()));
+            if (isList) return Enumerable.Range(0, d.Count).Select(i => Copy(d[i.ToString()])).ToList();
+            return d.ToDictionary(p => p.Key, p => Copy(p.Value));
+        }
+    }
+
+    public sealed class DatabaseException : Exception
+    {
+        public DatabaseException(string message) : base(message) { }
+    }
+}
