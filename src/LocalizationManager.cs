@@ -20,6 +20,7 @@ public class LocalizationManager : ScriptableObject {
 
     private static LocalizationManager m_instance;
 
+    [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.BeforeSceneLoad)]
     public static void Init()
     {
 		if (LocalizationManager.m_instance == null) {

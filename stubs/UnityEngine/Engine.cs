@@ -103,6 +103,12 @@ namespace UnityEngine
             Send(mb, "OnDisable");
         }
 
+        internal static void Load(ScriptableObject asset)
+        {
+            Send(asset, "Awake");
+            Send(asset, "OnEnable");
+        }
+
         internal static void ActivateTree(GameObject go)
         {
             if (go.destroyed || !go.activeInHierarchy || !Live(go)) return;
@@ -165,8 +171,17 @@ namespace UnityEngine
             }
             catch (MissingMethodException)
             {
-                // A class that declares only a constructor with parameters still gets made, as Unity does.
-                return (Component)RuntimeHelpers.GetUninitializedObject(type);
+                // A class that declares only a constructor with parameters still gets made, as Unity does: the
+                // nearest parameterless constructor of its bases runs.
+                var component = RuntimeHelpers.GetUninitializedObject(type);
+                for (Type t = type.BaseType; t != null; t = t.BaseType)
+                {
+                    var ctor = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+                    if (ctor == null) continue;
+                    ctor.Invoke(component, null);
+                    break;
+                }
+                return (Component)component;
             }
         }
 
@@ -322,6 +337,8 @@ namespace UnityEngine
         internal static void Destroy(Object obj, float delay)
         {
             if (obj == null) return;
+            // Destroyed before its first frame, a script gets no Start.
+            if (delay <= 0) obj.destroyPending = true;
             pendingDestroys.Add(new KeyValuePair<Object, float>(obj, time + delay));
         }
 
@@ -487,7 +504,7 @@ namespace UnityEngine
             var snapshot = behaviours.ToArray();
             foreach (var mb in snapshot)
             {
-                if (mb.started || !Runnable(mb)) continue;
+                if (mb.started || !Runnable(mb) || mb.destroyPending || mb.gameObject.destroyPending) continue;
                 mb.started = true;
                 if (Send(mb, "Start") is IEnumerator routine) StartCoroutine(mb, routine);
             }
@@ -549,6 +566,7 @@ namespace UnityEngine
             try { build(); }
             finally { suspend--; }
             foreach (var root in Roots()) ActivateTree(root);
+            SceneManagement.SceneManager.Loaded(scene);
         }
 
         internal static void Shutdown()

@@ -13,6 +13,7 @@ namespace UnityEngine
     public class Object
     {
         internal bool destroyed;
+        internal bool destroyPending;
         private string objectName = string.Empty;
 
         public virtual string name { get { return objectName; } set { objectName = value; } }
@@ -79,8 +80,8 @@ namespace UnityEngine
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);
             Engine.scriptables.Add(so);
-            Engine.Send(so, "Awake");
-            Engine.Send(so, "OnEnable");
+            // An asset gets its messages when it is loaded.
+            if (Engine.buildingAssets == 0) Engine.Load(so);
             return so;
         }
     }

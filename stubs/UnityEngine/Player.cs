@@ -107,6 +107,15 @@ namespace UnityEngine
 
         public static IEnumerable<GameObject> Roots() { return Engine.Roots(); }
 
+        // Every live scene object, in the order they were made.
+        public static IEnumerable<GameObject> Objects()
+        {
+            foreach (var go in Engine.gameObjects.ToArray())
+            {
+                if (!go.destroyed && !go.isAsset) yield return go;
+            }
+        }
+
         public static IEnumerable<GameObject> Children(GameObject go)
         {
             foreach (var child in go.transform.children.ToArray()) yield return child.gameObject;

@@ -134,7 +134,11 @@ namespace UnityEngine
         public static Object Load(string path, Type systemTypeInstance)
         {
             if (loaded.TryGetValue(path, out Object asset) && asset != null) return systemTypeInstance.IsInstanceOfType(asset) ? asset : null;
-            if (registered.TryGetValue(path, out Func<Object> make)) asset = make();
+            if (registered.TryGetValue(path, out Func<Object> make))
+            {
+                asset = make();
+                if (asset is ScriptableObject so) Engine.Load(so);
+            }
             else if (systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) asset = ReadText(path);
             if (asset == null) return null;
             loaded[path] = asset;
@@ -289,13 +293,25 @@ namespace UnityEngine.SceneManagement
         public string name { get; internal set; }
     }
 
+    public enum LoadSceneMode { Single, Additive }
+
     public static class SceneManager
     {
+        // Raised once the loaded scene's objects are awake, before their Start.
+        public static event Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
+
         // Loads at the end of the frame, as Unity does.
         public static void LoadScene(string sceneName) { Engine.pendingScene = sceneName; }
 
+        internal static void Loaded(string sceneName) { sceneLoaded?.Invoke(new Scene { name = sceneName }, LoadSceneMode.Single); }
+
         public static Scene GetActiveScene() { return new Scene { name = Engine.activeScene }; }
     }
+}
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 }
 
 namespace UnityEngine.Audio

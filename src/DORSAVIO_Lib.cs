@@ -1,0 +1,3 @@
+namespace DORSAVIO_Lib
+{
+}

@@ -1,0 +1,5 @@
+public interface IPopUpCloseControl
+{
+    void OnClosePopUp();
+    void OnOkPopUp();
+}

@@ -1,0 +1,6 @@
+public enum NodeType
+{
+    Entry,
+    AnyState,
+    State
+}

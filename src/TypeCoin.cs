@@ -1,0 +1,6 @@
+public enum TypeCoin
+{
+    Soft,
+    hard,
+    Video
+}

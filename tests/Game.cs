@@ -1,0 +1,65 @@
+using System;
+using System.IO;
+using Example;
+using Facebook.Unity;
+using Firebase.Auth;
+using Firebase.Database;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>
+    /// One run of the example host in a data folder of its own (or a given one), the services' stand-ins
+    /// emptied first.
+    /// </summary>
+    public sealed class Game : IDisposable
+    {
+        public static readonly DateTime Day = new DateTime(2026, 12, 13, 10, 0, 0);
+
+        public readonly string Data;
+        public readonly StringWriter Log = new StringWriter();
+        public readonly Host Host;
+
+        public Game(string data = null, int seed = 1, DateTime? start = null, SystemLanguage language = SystemLanguage.English, bool clearServices = true)
+        {
+            Data = data ?? Path.Combine(Path.GetTempPath(), "pix-tests", Guid.NewGuid().ToString("N"));
+            if (clearServices)
+            {
+                FacebookStandIn.Clear();
+                StoreStandIn.Clear();
+                FyberManager.Instance.FailVideos(false);
+                FirebaseAuth.DefaultInstance.SignOut();
+                FirebaseDatabase.DefaultInstance.RootReference.SetValueAsync(null).Wait();
+            }
+            Host = new Host(Data, seed, start ?? Day, Log);
+            Host.Start(language);
+        }
+
+        public static SaveData Save { get { return BlackBoard.Instance.saveData; } }
+
+        public void Run(params string[] commands)
+        {
+            foreach (var command in commands) Host.Execute(command);
+        }
+
+        public string Show() { return Host.Show(); }
+
+        // A player past the tutorial: from the main menu, Play opens the Game scene.
+        public static Game Playing(string data = null, int seed = 1)
+        {
+            var game = new Game(data, seed);
+            Save.tutorialComplete = true;
+            game.Run("wait 3", "tap Play", "wait 0.5");
+            return game;
+        }
+
+        public void Dispose()
+        {
+            Host.Quit();
+        }
+    }
+}
