@@ -68,9 +68,9 @@ namespace Example
             Pets = new List<GameObject> { egg, blob, puff, blobby, puffy, blobster, star, puffball, cloud };
 
             var nBlobster = Node(blobster, 1, q1: 0.2f);
-            var nStar = Node(star, 0.2f, q3: 1);
+            var nStar = Node(star, 0, q3: 1);
             var nPuffball = Node(puffball, 1, q2: 0.2f);
-            var nCloud = Node(cloud, 0.2f, q3: 1);
+            var nCloud = Node(cloud, 0, q3: 1);
             var nBlobby = Node(blobby, 1, outputs: new[] { nBlobster, nStar });
             var nPuffy = Node(puffy, 1, outputs: new[] { nPuffball, nCloud });
             var nBlob = Node(blob, 1, q1: 0.5f, outputs: new[] { nBlobby });

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Example;
 using Facebook.Unity;
 using Firebase.Auth;
@@ -57,9 +58,21 @@ namespace Tests
             return game;
         }
 
+        // A player past the tutorial whose egg has hatched.
+        public static Game Hatched(string data = null, int seed = 1)
+        {
+            var game = Playing(data, seed);
+            game.Run("tap Egg", "wait 2");
+            return game;
+        }
+
+        // The last note shown (it stays a second on screen).
+        public string Note { get { return GameObject.Find("NotesManager").transform.GetChild(0).GetComponent<SpriteText>().text; } }
+
         public void Dispose()
         {
             Host.Quit();
+            System.IO.File.AppendAllText("/tmp/pix-errors.txt", string.Join("\n", Log.ToString().Split('\n').Where(l => l.StartsWith("Exception") || l.StartsWith("Error") || l.StartsWith("   at ")).Take(30)) + "\n----\n");
         }
     }
 }
