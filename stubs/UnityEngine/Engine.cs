@@ -423,7 +423,8 @@ namespace UnityEngine
             var c = new Coroutine { routine = routine, owner = owner };
             coroutines.Add(c);
             Step(c);
-            return c;
+            // A routine that ended before its first yield leaves no coroutine behind.
+            return c.done ? null : c;
         }
 
         internal static void StopCoroutines(MonoBehaviour owner)
