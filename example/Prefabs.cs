@@ -139,7 +139,7 @@ namespace Example
             }
             Add<FriendViewer>(friends, "friendButtons", friendButtons, "leftArrow", Button("Left", friends.transform, "arrow_left", -70, -110),
                 "rightArrow", Button("Right", friends.transform, "arrow_right", 70, -110), "popUpConnecting", Text("Connecting", friends.transform, "Connecting...", 0, -80, active: false).gameObject);
-            var sound = Button<ActionUISwap>("Sound", stats.transform, "sound_on", 60, -120);
+            var sound = Button<ActionUISwap>("Sound", root, "sound_on", 60, -120);
             Set(sound, "spriteOn", Art.Sprite("sound_off"));
             Set(sound, "spriteOff", Art.Sprite("sound_on"));
             var nameText = Text("Name", stats.transform, "", 0, 110);
@@ -152,7 +152,7 @@ namespace Example
                 "happy", Fill("Happiness", stats.transform, -15), "happyPercent", Text("HappinessPercent", stats.transform, "", 60, -15),
                 "healh", Fill("Health", stats.transform, -40), "healhPercent", Text("HealthPercent", stats.transform, "", 60, -40),
                 "energy", Fill("Energy", stats.transform, -65), "energyPercent", Text("EnergyPercent", stats.transform, "", 60, -65),
-                "home", Button("Home", stats.transform, "home", -60, -120), "sound", sound,
+                "home", Button("Home", root, "home", -60, -120), "sound", sound,
                 "socialButton", Button("Social", menu.transform, "social", 40, 0), "infoButton", Button("Stats", menu.transform, "stats", -40, 0),
                 "friendsButton", Button("Friends", social.transform, "friends", -40, 0), "randomButton", Button("Random", social.transform, "random", 40, 0),
                 "preInfo", menu, "social", social, "info", stats, "friends", friends);

@@ -200,9 +200,8 @@ public class InfoPopUp : PopUp {
 
     private void Mute(Vector3 position, ActionUI obj) {
         BlackBoard.Instance.Mute();
-        // The state is flipped here, while Open passes soundMuted without negation, so the two
-        // calls give the swap opposite meanings.
-        sound.SetState(!BlackBoard.Instance.saveData.soundMuted);
+        // Shows soundMuted as is, as Open does.
+        sound.SetState(BlackBoard.Instance.saveData.soundMuted);
     }
 
     private void Rename(Vector3 position, ActionUI obj) {

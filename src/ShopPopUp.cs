@@ -348,7 +348,7 @@ public class ShopPopUp : PopUp
         {
             Debug.Log("Dinero insuficiente");
             string currency = (button.data.typeCoin == TypeCoin.Soft) ? LocalizationManager.GetLocalizedText("KEY_NOTE_COINS") : LocalizationManager.GetLocalizedText("KEY_NOTE_GEMS");
-            NotesManager.Instance.SetText(LocalizationManager.GetLocalizedText("KEY_NOTE_INSUFFICIENT") + currency, true);
+            NotesManager.Instance.SetText(LocalizationManager.GetLocalizedText("KEY_NOTE_INSUFFICIENT") + " " + currency, true);
 
         }
 

@@ -173,7 +173,7 @@ namespace UnityEngine.Purchasing
         {
             string transaction = "GPA." + Guid.NewGuid().ToString("N").Substring(0, 16);
             lock (issued) issued.Add(transaction);
-            return "{\"Store\":\"GooglePlay\",\"TransactionID\":\"" + transaction + "\",\"ProductID\":\"" + product.definition.id + "\",\"PurchaseDate\":\"" + DateTime.UtcNow.ToString("o") + "\"}";
+            return "{\"Store\":\"GooglePlay\",\"AppId\":\"" + Application.identifier + "\",\"TransactionID\":\"" + transaction + "\",\"ProductID\":\"" + product.definition.id + "\",\"PurchaseDate\":\"" + DateTime.UtcNow.ToString("o") + "\"}";
         }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for Unity IAP's receipt validation (UnityEngine.Purchasing.Security). The tangles hold no keys and
-// nothing is decoded: the validator accepts exactly the receipts the stand-in store issued.
+// nothing is decoded: the validator accepts exactly the receipts the stand-in store issued for its app id.
 using System;
 using System.Text.Json;
 
@@ -51,7 +51,9 @@ namespace UnityEngine.Purchasing.Security
 
     public sealed class CrossPlatformValidator
     {
-        public CrossPlatformValidator(byte[] googlePublicKey, byte[] appleRootCert, string appBundleId) { }
+        private readonly string appBundleId;
+
+        public CrossPlatformValidator(byte[] googlePublicKey, byte[] appleRootCert, string appBundleId) { this.appBundleId = appBundleId; }
 
         public IPurchaseReceipt[] Validate(string unityIAPReceipt)
         {
@@ -64,6 +66,7 @@ namespace UnityEngine.Purchasing.Security
                     bool known;
                     lock (StoreStandIn.issued) known = StoreStandIn.issued.Contains(transaction);
                     if (root.GetProperty("Store").GetString() != "GooglePlay" || !known) throw new IAPSecurityException("Receipt not issued by the store");
+                    if (root.GetProperty("AppId").GetString() != appBundleId) throw new IAPSecurityException("Receipt issued for another app");
                     return new IPurchaseReceipt[]
                     {
                         new GooglePlayReceipt
