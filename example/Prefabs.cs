@@ -173,16 +173,16 @@ namespace Example
         {
             var popUp = PopUp<ShopPopUp>("ShopPopUp");
             var root = popUp.transform;
-            var stands = new List<GameObject> { Go("Stand0", root), Go("Stand1", root), Go("Stand2", root) };
+            var stands = new List<GameObject> { Go("Stand0", root), Go("Stand1", root) };
             var buttons = new List<ButtonShop>
             {
                 ShopButton("Food1", stands[0].transform, BaseObjects.TypeObject.Consumable, -50, 0),
                 ShopButton("Food2", stands[0].transform, BaseObjects.TypeObject.Consumable, 0, 0),
                 ShopButton("Food3", stands[0].transform, BaseObjects.TypeObject.Consumable, 50, 0),
-                ShopButton("Wall", stands[1].transform, BaseObjects.TypeObject.Wall, -30, 0),
-                ShopButton("Floor", stands[1].transform, BaseObjects.TypeObject.Floor, 30, 0),
-                ShopButton("ObjectLeft", stands[2].transform, BaseObjects.TypeObject.ObjectLeft, -30, 0),
-                ShopButton("ObjectRight", stands[2].transform, BaseObjects.TypeObject.ObjectRight, 30, 0),
+                ShopButton("Wall", stands[1].transform, BaseObjects.TypeObject.Wall, -60, 0),
+                ShopButton("Floor", stands[1].transform, BaseObjects.TypeObject.Floor, -20, 0),
+                ShopButton("ObjectLeft", stands[1].transform, BaseObjects.TypeObject.ObjectLeft, 20, 0),
+                ShopButton("ObjectRight", stands[1].transform, BaseObjects.TypeObject.ObjectRight, 60, 0),
             };
             var inventoryStand = Go("Inventory", root);
             var inventoryButtons = new List<ButtonShop>();

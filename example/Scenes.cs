@@ -56,6 +56,10 @@ namespace Example
             Camera();
             Image("Logo", null, "logo");
             Add<Init>(Go("Init"));
+            // Both live across scenes: NotificationsSender keeps its object on load.
+            var services = Go("Services");
+            Add<NotificationsSender>(services);
+            Add<GameAnalyticsManager>(services);
         }
 
         private static void MainMenu()

@@ -186,7 +186,7 @@ public class GameAnalyticsManager : Singleton<GameAnalyticsManager>
         if (value >= 0f)
             SendDesignEvent(Category.FTUE, (int)ftue + ":" + ftue, value);
         else
-            SendDesignEvent(Category.FTUE, (int)ftue + ":" + ftue, value);
+            SendDesignEvent(Category.FTUE, (int)ftue + ":" + ftue);
 
         // The stored step is changed in memory only; it persists on the next BlackBoard save.
         SingletonScriptableObject<BlackBoard>.Instance.saveData.ftue = ftue;
