@@ -14,6 +14,8 @@ namespace Example
         public static List<ScriptableSimpleObject> SimpleObjects;
         public static List<GameObject> Pets;
         public static VALVAVEL_NodeGraph Tree;
+        public static List<PlantPotScriptable> PlantPots;
+        public static List<SeedScriptable> Seeds;
 
         public static void Make()
         {
@@ -80,6 +82,40 @@ namespace Example
             any.outputs.Add(nEgg);
             Tree = Asset<VALVAVEL_NodeGraph>("EvolutionTree", "anyNode", any);
             Tree.nodes.AddRange(new VALVAVEL_NodeBase[] { any, nEgg, nBlob, nPuff, nBlobby, nPuffy, nBlobster, nStar, nPuffball, nCloud });
+
+            var levels = new List<PlantPotScriptable.LevelPlantPot>();
+            int[] prices = { 50, 100, 200 };
+            for (int i = 0; i < prices.Length; i++)
+            {
+                levels.Add(new PlantPotScriptable.LevelPlantPot
+                {
+                    level = i + 1, value = prices[i], reduceTimeToMaturePercent = 25 * i, incrementTimeToDiePercent = 50 * i,
+                    spriteButtonShop = Art.Sprite("pot" + (i + 1) + "_icon"), realSprite = Art.Sprite("pot" + (i + 1))
+                });
+            }
+            PlantPots = new List<PlantPotScriptable>
+            {
+                Asset<PlantPotScriptable>("PlantPot1", "nameID", "PlantPot1", "typeCoin", TypeCoin.Soft, "value", 50, "spriteButtonShop", Art.Sprite("pot1_icon"),
+                    "realSprite", Art.Sprite("pot1"), "levels", levels)
+            };
+            Seeds = new List<SeedScriptable>
+            {
+                Seed("Carrot", BaseObjects.Quality.Q1, 10, 60, 30, 3),
+                Seed("Carrot", BaseObjects.Quality.Q2, 20, 30, 60, 3),
+                Seed("Strawberry", BaseObjects.Quality.Q1, 15, 90, 45, 2),
+                Seed("Strawberry", BaseObjects.Quality.Q2, 30, 45, 90, 2),
+            };
+        }
+
+        // A seed of a kind at a quality; the Q1 one gives the growth sprites, the fruit and its number.
+        private static SeedScriptable Seed(string fruit, BaseObjects.Quality quality, int price, int minutesToRipen, int minutesToDie, int fruits)
+        {
+            string name = fruit.ToLower();
+            var states = new List<SeedScriptable.SeedState>();
+            foreach (var state in new[] { "sprout", "ripe", "dead" }) states.Add(new SeedScriptable.SeedState { state = Art.Sprite(name + "_" + state) });
+            return Asset<SeedScriptable>(fruit + "Seed" + quality, "nameID", fruit + "Seed", "quality", quality, "typeCoin", TypeCoin.Soft, "value", price,
+                "spriteButtonShop", Art.Sprite(name + "_seed_" + quality.ToString().ToLower()), "realSprite", Art.Sprite(name + "_basket"),
+                "food", Foods.Find(f => f.nameID == fruit), "cuantityFruit", fruits, "minutesToMadure", minutesToRipen, "minutesToDie", minutesToDie, "states", states);
         }
 
         private static Food Food(string name, BaseObjects.Quality quality, TypeCoin coin, int price, float feed, float pet)

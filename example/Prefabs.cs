@@ -25,6 +25,7 @@ namespace Example
         public static InfoPopUp Info;
         public static ShopPopUp Shop;
         public static MicroPayPopUp MicroPay, StarterPack;
+        public static SeedsPopUp Seeds;
 
         public static void Make()
         {
@@ -58,6 +59,29 @@ namespace Example
             MakeShop();
             MicroPay = MicroShop("MicroPayPopUp", false);
             StarterPack = MicroShop("StarterPackPopUp", true);
+            MakeSeeds();
+        }
+
+        private static StaticButtonShop StaticButton(string name, Transform parent, BaseObjects data, float x, float y)
+        {
+            var button = Button<StaticButtonShop>(name, parent, "slot", x, y);
+            Set(button, "data", data);
+            Set(button, "icon", Image("Icon", button.transform, null));
+            Set(button, "price", Text("Price", button.transform, "", 0, -20));
+            Set(button, "coin", Image("Coin", button.transform, "coin", 15, -20));
+            return button;
+        }
+
+        private static void MakeSeeds()
+        {
+            Seeds = PopUp<SeedsPopUp>("SeedsPopUp");
+            var root = Seeds.transform;
+            var seeds = new List<StaticButtonShop>();
+            for (int i = 0; i < Data.Seeds.Count; i++) seeds.Add(StaticButton("Seed" + (i + 1), root, Data.Seeds[i], -60 + i * 40, 20));
+            var confirmation = Go("Confirmation", root, active: false);
+            Add<ConfirmationSeed>(confirmation, "question", Text("Question", confirmation.transform, "", 0, 40), "text", Text("Text", confirmation.transform, "", 0, 20),
+                "text2", Text("Text2", confirmation.transform, ""), "ok", Button("Yes", confirmation.transform, "ok", 30, -40), "close", Button("No", confirmation.transform, "close", -30, -40));
+            Add<SeedsPopUp>(Seeds.gameObject, "plantPotUpgrade", StaticButton("Upgrade", root, Data.PlantPots[0], 0, -60), "buttons", seeds, "confirmation", confirmation.GetComponent<ConfirmationSeed>());
         }
 
         private static T PopUp<T>(string name, string closeName = "Close") where T : PopUp

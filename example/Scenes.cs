@@ -30,6 +30,7 @@ namespace Example
             Player.RegisterScene("Splash", Splash);
             Player.RegisterScene("MainMenu", MainMenu);
             Player.RegisterScene("Game", Game);
+            Player.RegisterScene("Garden", Garden);
         }
 
         private static void Camera()

@@ -121,12 +121,12 @@ public class SeedsPopUp : PopUp
             {
                 mainText = LocalizationManager.GetLocalizedText("KEY_GARDEN_QUESTION_2");
                 firstText = LocalizationManager.GetLocalizedText("KEY_GARDEN_TEXT1_2") + " -" + ppS.levels[target.Level].reduceTimeToMaturePercent+"%";
-                secondText = LocalizationManager.GetLocalizedText("KEY GARDEN_TEXT2_2") + " +" + ppS.levels[target.Level].incrementTimeToDiePercent + "%";
+                secondText = LocalizationManager.GetLocalizedText("KEY_GARDEN_TEXT2_2") + " +" + ppS.levels[target.Level].incrementTimeToDiePercent + "%";
             }
             confirmation.Open(mainText, firstText, secondText, () =>
             {
+                // LevelUp pays the level.
                 target.LevelUp();
-                SingletonScriptableObject<BlackBoard>.Instance.SetCoins(TypeCoin.Soft, -ppS.levels[target.Level - 1].value);
                 Close();
             });
 
