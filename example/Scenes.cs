@@ -31,6 +31,7 @@ namespace Example
             Player.RegisterScene("MainMenu", MainMenu);
             Player.RegisterScene("Game", Game);
             Player.RegisterScene("Garden", Garden);
+            Player.RegisterScene("Social", Social);
         }
 
         private static void Camera()

@@ -49,6 +49,22 @@ namespace Tests
 
         public string Show() { return Host.Show(); }
 
+        // Runs frames until the condition holds: the services answer on the thread pool, then on the main thread.
+        public void Until(Func<bool> condition)
+        {
+            for (int i = 0; i < 200 && !condition(); i++)
+            {
+                System.Threading.Thread.Sleep(5);
+                Host.Execute("wait 0.04");
+            }
+            Assert.True(condition());
+        }
+
+        public static DataSnapshot Db(string path)
+        {
+            return FirebaseDatabase.DefaultInstance.RootReference.Child(path).GetValueAsync().Result;
+        }
+
         // A player past the tutorial: from the main menu, Play opens the Game scene.
         public static Game Playing(string data = null, int seed = 1)
         {

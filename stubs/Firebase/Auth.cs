@@ -88,12 +88,14 @@ namespace Firebase.Extensions
     {
         public static Task ContinueWithOnMainThread<T>(this Task<T> task, Action<Task<T>> continuation)
         {
-            return task.ContinueWith(t => UnityEngine.Player.Post(() => continuation(t)));
+            int generation = UnityEngine.Player.Generation;
+            return task.ContinueWith(t => UnityEngine.Player.Post(() => continuation(t), generation));
         }
 
         public static Task ContinueWithOnMainThread(this Task task, Action<Task> continuation)
         {
-            return task.ContinueWith(t => UnityEngine.Player.Post(() => continuation(t)));
+            int generation = UnityEngine.Player.Generation;
+            return task.ContinueWith(t => UnityEngine.Player.Post(() => continuation(t), generation));
         }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the Firebase Realtime Database (Firebase.Database), a server: one in-memory tree shared by the
-// process. Integers read back as long. Tasks complete on the thread pool; ValueChanged handlers are called on
-// the main thread, with the current value when added and again whenever the value at their path changes.
+// process. Integers read back as long and empty nodes do not exist. Tasks complete on the thread pool, in the
+// order they were asked; ValueChanged handlers are called on the main thread, with the current value when added
+// and again whenever the value at their path changes.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -38,11 +39,19 @@ namespace Firebase.Database
             return new DatabaseReference(path.Length == 0 ? child : path + "/" + child);
         }
 
-        public Task<DataSnapshot> GetValueAsync() { return Task.Run(() => Tree.Snapshot(path)); }
+        public Task<DataSnapshot> GetValueAsync() { return Tree.InOrder(() => Tree.Snapshot(path)); }
 
-        public Task SetValueAsync(object value) { return Task.Run(() => Tree.Set(path, Tree.Normalize(value))); }
+        public Task SetValueAsync(object value)
+        {
+            object normalized = Tree.Normalize(value);
+            return Tree.InOrder(() => Tree.Set(path, normalized));
+        }
 
-        public Task SetRawJsonValueAsync(string jsonValue) { return Task.Run(() => Tree.Set(path, Tree.FromJson(jsonValue))); }
+        public Task SetRawJsonValueAsync(string jsonValue)
+        {
+            object parsed = Tree.FromJson(jsonValue);
+            return Tree.InOrder(() => Tree.Set(path, parsed));
+        }
 
         public event EventHandler<ValueChangedEventArgs> ValueChanged
         {
@@ -104,6 +113,19 @@ namespace Firebase.Database
         private static readonly object gate = new object();
         private static Dictionary<string, object> root = new Dictionary<string, object>();
         private static readonly List<Listener> listeners = new List<Listener>();
+        private static Task last = Task.CompletedTask;
+
+        internal static Task<T> InOrder<T>(Func<T> operation)
+        {
+            lock (listeners)
+            {
+                var next = last.ContinueWith(_ => operation(), TaskScheduler.Default);
+                last = next;
+                return next;
+            }
+        }
+
+        internal static Task InOrder(Action operation) { return InOrder(() => { operation(); return true; }); }
 
         internal static DataSnapshot Snapshot(string path)
         {
@@ -142,7 +164,7 @@ namespace Firebase.Database
                         }
                         node = d;
                     }
-                    if (value == null || (value is Dictionary<string, object> empty && empty.Count == 0)) node.Remove(keys[keys.Length - 1]);
+                    if (Empty(value)) node.Remove(keys[keys.Length - 1]);
                     else node[keys[keys.Length - 1]] = value;
                 }
                 foreach (var l in listeners)
@@ -209,13 +231,18 @@ namespace Firebase.Database
                     foreach (DictionaryEntry e in dict)
                     {
                         object v = Normalize(e.Value);
-                        if (v != null) d[e.Key.ToString()] = v;
+                        if (!Empty(v)) d[e.Key.ToString()] = v;
                     }
                     return d;
                 case IEnumerable list:
                     var l = new Dictionary<string, object>();
                     int i = 0;
-                    foreach (var item in list) l[(i++).ToString()] = Normalize(item);
+                    foreach (var item in list)
+                    {
+                        object v = Normalize(item);
+                        if (!Empty(v)) l[i.ToString()] = v;
+                        i++;
+                    }
                     return l;
                 default: throw new DatabaseException("Invalid value type " + value.GetType().Name);
             }
@@ -232,13 +259,18 @@ namespace Firebase.Database
                     foreach (var p in e.EnumerateObject())
                     {
                         object v = FromElement(p.Value);
-                        if (v != null) d[p.Name] = v;
+                        if (!Empty(v)) d[p.Name] = v;
                     }
                     return d;
                 case JsonValueKind.Array:
                     var l = new Dictionary<string, object>();
                     int i = 0;
-                    foreach (var item in e.EnumerateArray()) l[(i++).ToString()] = FromElement(item);
+                    foreach (var item in e.EnumerateArray())
+                    {
+                        object v = FromElement(item);
+                        if (!Empty(v)) l[i.ToString()] = v;
+                        i++;
+                    }
                     return l;
                 case JsonValueKind.String: return e.GetString();
                 case JsonValueKind.Number: return e.TryGetInt64(out long n) ? (object)n : e.GetDouble();
@@ -247,6 +279,8 @@ namespace Firebase.Database
                 default: return null;
             }
         }
+
+        private static bool Empty(object value) { return value == null || (value is Dictionary<string, object> d && d.Count == 0); }
 
         // Arrays are kept as objects keyed 0, 1, ...; a value read back turns such a node into a list.
         internal static object Copy(object node)

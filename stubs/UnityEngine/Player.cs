@@ -12,6 +12,9 @@ namespace UnityEngine
 
         public static bool Paused { get; private set; }
 
+        // Counts the players made by Reset; a callback of an earlier one is not run.
+        public static int Generation { get; private set; }
+
         public static bool QuitRequested { get { return Application.quitRequested; } }
 
         public static string ActiveScene { get { return Engine.activeScene; } }
@@ -28,6 +31,7 @@ namespace UnityEngine
         public static void Reset(string dataPath, int seed, DateTime startDate, SystemLanguage language = SystemLanguage.English)
         {
             Engine.Reset();
+            Generation++;
             Resources.registered.Clear();
             Resources.loaded.Clear();
             Input.touchList = new Touch[0];
@@ -123,6 +127,11 @@ namespace UnityEngine
 
         // Runs on the main thread at the start of the next frame (the services' callbacks).
         public static void Post(Action action) { Engine.Post(action); }
+
+        public static void Post(Action action, int generation)
+        {
+            if (generation == Generation) Engine.Post(action);
+        }
 
         private static void RunInitializers(RuntimeInitializeLoadType when)
         {
