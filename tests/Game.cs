@@ -88,7 +88,8 @@ namespace Tests
         public void Dispose()
         {
             Host.Quit();
-            System.IO.File.AppendAllText("/tmp/pix-errors.txt", string.Join("\n", Log.ToString().Split('\n').Where(l => l.StartsWith("Exception") || l.StartsWith("Error") || l.StartsWith("   at ")).Take(30)) + "\n----\n");
+            // A script that threw is logged by the engine and the run goes on; no job may rest on one.
+            Assert.DoesNotContain("Exception: ", Log.ToString());
         }
     }
 }

@@ -16,6 +16,12 @@ namespace Tests
 
         private static string Uid { get { return FireBaseDataBaseManager.UserID; } }
 
+        // The sign-in and the first write of the record finish on the thread pool.
+        private static void SignedIn(Game game)
+        {
+            game.Until(() => FireBaseManager.Instance.user != null && Game.Db("social/" + Uid + "/views").Exists);
+        }
+
         // Sign-in accounts live as long as the process, so each test logs in with a token of its own.
         private static string Token() { return "token-" + System.Guid.NewGuid().ToString("N"); }
 
@@ -35,7 +41,9 @@ namespace Tests
             Game.Save.tutorialComplete = true;
             SeedFriend();
             FacebookStandIn.SetAccount("fb-me", Token(), Friends);
-            game.Run("wait 3", "tap Facebook");
+            game.Run("wait 3");
+            SignedIn(game);
+            game.Run("tap Facebook");
             game.Until(() => Game.Db("facebook/fb-me").Exists);
             game.Run("tap Play", "wait 0.5", "tap Info", "tap Social");
             return game;
@@ -47,6 +55,7 @@ namespace Tests
             using (var game = Game.Hatched())
             {
                 Assert.True(FireBaseManager.Instance.Initialized);
+                SignedIn(game);
                 string pet = GameManager.Instance.pet.name.Replace("(Clone)", string.Empty);
                 game.Until(() => (Game.Db("users/" + Uid + "/pix").Value as string) == pet);
                 Assert.Equal("Unnamed", Game.Db("users/" + Uid + "/username").Value);
@@ -66,6 +75,7 @@ namespace Tests
         {
             using (var game = Game.Hatched())
             {
+                SignedIn(game);
                 string signedIn = null, never = null;
                 FireBaseManager.Instance.GetConnectionAsync(r => signedIn = r);
                 Assert.Equal("Completed", signedIn);
@@ -83,7 +93,9 @@ namespace Tests
             using (var game = new Game())
             {
                 Game.Save.tutorialComplete = true;
-                game.Run("wait 3", "tap Facebook", "wait 0.1");
+                game.Run("wait 3");
+                SignedIn(game);
+                game.Run("tap Facebook", "wait 0.1");
                 Assert.False(FB.IsLoggedIn);
                 Assert.Contains("MainMenu/Buttons/Facebook: facebook", game.Show());
                 string player = Uid;
@@ -107,6 +119,7 @@ namespace Tests
                 string other = FirebaseAuth.DefaultInstance.SignInWithCredentialAsync(FacebookAuthProvider.GetCredential(token)).Result.UserId;
                 Game.Save.tutorialComplete = true;
                 game.Run("wait 3");
+                SignedIn(game);
                 Assert.NotEqual(other, Uid);
                 FacebookStandIn.SetAccount("fb-old", token, Friends);
                 game.Run("tap Facebook");
