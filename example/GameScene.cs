@@ -6,10 +6,10 @@ namespace Example
 {
     public static partial class Scenes
     {
-        private static Room Room(Transform parent, TypeRooms type, float x)
+        private static T Room<T>(Transform parent, TypeRooms type, float x) where T : Room
         {
             var go = Go(type.ToString(), parent, x, 0);
-            return Add<Room>(go, "_room", type,
+            return Add<T>(go, "_room", type,
                 "initWall", "Wall" + type, "wall", Image("Wall", go.transform, null, 0, 40),
                 "initFloor", "Floor" + type, "floor", Image("Floor", go.transform, null, 0, -60),
                 "initObjectLeft", "Left" + type, "objectLeft", Image("ObjectLeft", go.transform, null),
@@ -39,10 +39,10 @@ namespace Example
             var uiPix = Add<UIPix>(stats, "hungry", fills[0], "heart", fills[1], "energy", fills[2], "happy", fills[3]);
 
             var bg = Go("BG");
-            var bedroom = Room(bg.transform, TypeRooms.Bedroom, -180);
-            var kitchen = Room(bg.transform, TypeRooms.Kitchen, 0);
-            var playroom = Room(bg.transform, TypeRooms.Playroom, 180);
-            var bathroom = Room(bg.transform, TypeRooms.Bathroom, 360);
+            var bedroom = Room<Room>(bg.transform, TypeRooms.Bedroom, -180);
+            var kitchen = Room<Room>(bg.transform, TypeRooms.Kitchen, 0);
+            var playroom = Room<Room>(bg.transform, TypeRooms.Playroom, 180);
+            var bathroom = Room<Room>(bg.transform, TypeRooms.Bathroom, 360);
             var sleep = Button<ActionUISwap>("Sleep", bedroom.transform, "sleep_off", 60, -110);
             Set(sleep, "spriteOn", Art.Sprite("sleep_on"));
             Set(sleep, "spriteOff", Art.Sprite("sleep_off"));
@@ -73,9 +73,7 @@ namespace Example
 
             Notes();
             Sound();
-            Add<PoolManager>(Go("PoolManager"), "heart", Prefabs.Heart, "pooledObjects", new[] { Prefabs.Coin });
-            Add<ParticleManager>(Go("ParticleManager"), "curveX", Curve(0, 0, 0.5f, 0.5f, 1, 1), "curveY", Curve(0, 0, 0.3f, 0.3f, 0.6f, 0.6f, 1, 1),
-                "standarEnd", Go("CoinsTarget", null, -70, 115).transform);
+            Particles();
             Add<ManagerShop>(Go("ManagerShop"), "food", Data.Foods, "furnitureData", Data.Furniture, "simpleObjects", Data.SimpleObjects);
 
             var tutorial = Go("Tutorial");
@@ -85,6 +83,14 @@ namespace Example
                 "bocadillo", bocadillo.GetComponent<Bocadillo>(), "explosion", Prefabs.Explosion, "uiPix", uiPix, "gifts", new[] { Prefabs.Gift },
                 "timeToGift", 300, "coinsEarnedForGift", 10, "coinsEarnedForWonGame", 30, "coinEarnedForPair", 5, "PoposObject", popos,
                 "bocadilloSad", Art.Sprite("sad"), "bocadilloClear", Art.Sprite("clean"), "zzz", Art.Sprite("zzz"));
+        }
+
+        // Coins fly from the pool to the coin counter.
+        private static void Particles()
+        {
+            Add<PoolManager>(Go("PoolManager"), "heart", Prefabs.Heart, "pooledObjects", new[] { Prefabs.Coin });
+            Add<ParticleManager>(Go("ParticleManager"), "curveX", Curve(0, 0, 0.5f, 0.5f, 1, 1), "curveY", Curve(0, 0, 0.3f, 0.3f, 0.6f, 0.6f, 1, 1),
+                "standarEnd", Go("CoinsTarget", null, -70, 115).transform);
         }
 
         private static void Notes()

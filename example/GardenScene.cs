@@ -34,9 +34,7 @@ namespace Example
             Add<RewardInfo>(reward, "rewardInfo", Image("Reward", reward.transform, null), "text", Text("Text", reward.transform, "", 0, -20));
             Notes();
             Sound();
-            Add<PoolManager>(Go("PoolManager"), "heart", Prefabs.Heart, "pooledObjects", new[] { Prefabs.Coin });
-            Add<ParticleManager>(Go("ParticleManager"), "curveX", Curve(0, 0, 0.5f, 0.5f, 1, 1), "curveY", Curve(0, 0, 0.3f, 0.3f, 0.6f, 0.6f, 1, 1),
-                "standarEnd", Go("CoinsTarget", null, -70, 115).transform);
+            Particles();
         }
     }
 }

@@ -6,17 +6,6 @@ namespace Example
 {
     public static partial class Scenes
     {
-        private static RoomOther OtherRoom(Transform parent, TypeRooms type, float x)
-        {
-            var go = Go(type.ToString(), parent, x, 0);
-            return Add<RoomOther>(go, "_room", type,
-                "initWall", "Wall" + type, "wall", Image("Wall", go.transform, null, 0, 40),
-                "initFloor", "Floor" + type, "floor", Image("Floor", go.transform, null, 0, -60),
-                "initObjectLeft", "Left" + type, "objectLeft", Image("ObjectLeft", go.transform, null),
-                "initObjectright", "Right" + type, "objectRight", Image("ObjectRight", go.transform, null),
-                "curveObject", Curve(0, 0, 0.5f, 0.2f, 1, 0));
-        }
-
         // A friend's house: their rooms, their pet and the counts.
         private static void Social()
         {
@@ -24,8 +13,8 @@ namespace Example
             var bg = Go("BG");
             var rooms = new List<Room>
             {
-                OtherRoom(bg.transform, TypeRooms.Bedroom, -180), OtherRoom(bg.transform, TypeRooms.Kitchen, 0),
-                OtherRoom(bg.transform, TypeRooms.Playroom, 180), OtherRoom(bg.transform, TypeRooms.Bathroom, 360)
+                Room<RoomOther>(bg.transform, TypeRooms.Bedroom, -180), Room<RoomOther>(bg.transform, TypeRooms.Kitchen, 0),
+                Room<RoomOther>(bg.transform, TypeRooms.Playroom, 180), Room<RoomOther>(bg.transform, TypeRooms.Bathroom, 360)
             };
             var scroller = Add<BGScroller>(bg, "scrollObjects", rooms, "scrollSpeed", 900f);
             var ui = Go("UI");

@@ -43,11 +43,10 @@ namespace UnityEngine
     public sealed class Sprite : Object
     {
         public Rect rect { get; private set; }
-        public Texture2D texture { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect };
+            return new Sprite { rect = rect };
         }
     }
 
@@ -80,11 +79,9 @@ namespace UnityEngine
 
     public sealed class AudioClip : Object
     {
-        public float length { get; private set; }
-
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            return new AudioClip { name = name, length = (float)lengthSamples / frequency };
+            return new AudioClip { name = name };
         }
     }
 
@@ -97,13 +94,12 @@ namespace UnityEngine
         public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
         public bool isPlaying { get { return playing; } }
-        public AudioClip lastOneShot { get; private set; }
 
         public void Play() { playing = m_Clip != null; }
 
         public void Stop() { playing = false; }
 
-        public void PlayOneShot(AudioClip clip) { lastOneShot = clip; }
+        public void PlayOneShot(AudioClip clip) { }
     }
 
     public class Collider2D : Behaviour

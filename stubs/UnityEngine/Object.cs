@@ -140,22 +140,6 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponents<T>()
-        {
-            var list = new List<T>();
-            foreach (var c in components)
-            {
-                if (!c.destroyed && c is T t) list.Add(t);
-            }
-            return list.ToArray();
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            var all = GetComponentsInChildren<T>();
-            return all.Length > 0 ? all[0] : default(T);
-        }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();
@@ -181,14 +165,6 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public void SendMessage(string methodName)
-        {
-            foreach (var c in components.ToArray())
-            {
-                if (c is MonoBehaviour mb && !mb.destroyed) Engine.Send(mb, methodName);
-            }
-        }
     }
 
     public class Component : Object
@@ -205,14 +181,10 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) { return owner.GetComponent(type); }
 
-        public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
-
-        public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
@@ -255,8 +227,6 @@ namespace UnityEngine
         public void Translate(Vector3 translation) { localPosition += translation; }
 
         public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-
-        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
     }
 
     public class Behaviour : Component
@@ -273,8 +243,6 @@ namespace UnityEngine
                 Engine.EnabledChanged(this);
             }
         }
-
-        public bool isActiveAndEnabled { get { return isEnabled && owner.activeInHierarchy; } }
 
         internal void SetEnabledSilently(bool value) { isEnabled = value; }
     }

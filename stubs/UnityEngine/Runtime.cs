@@ -53,7 +53,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
@@ -144,8 +143,6 @@ namespace UnityEngine
             loaded[path] = asset;
             return systemTypeInstance.IsInstanceOfType(asset) ? asset : null;
         }
-
-        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
         public static T[] LoadAll<T>(string path) where T : Object
         {
@@ -304,8 +301,6 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName) { Engine.pendingScene = sceneName; }
 
         internal static void Loaded(string sceneName) { sceneLoaded?.Invoke(new Scene { name = sceneName }, LoadSceneMode.Single); }
-
-        public static Scene GetActiveScene() { return new Scene { name = Engine.activeScene }; }
     }
 }
 
