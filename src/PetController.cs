@@ -100,10 +100,10 @@ public class PetController : BaseController
             // Paused while the pet is out for a walk (Paseando).
             if (!pauseTimers)
             {
-            ExtTimer.Update(hungryTime, ref SingletonScriptableObject<BlackBoard>.Instance.saveData.TimeEat, SingletonScriptableObject<BlackBoard>.Instance.ChangeHungry, false);
-            ExtTimer.Update(happyTime, ref SingletonScriptableObject<BlackBoard>.Instance.saveData.TimeHappy, SingletonScriptableObject<BlackBoard>.Instance.ChangeHappy, false);
-            // The energy timer is the only one that gets the sleeping flag.
-            ExtTimer.Update(energyTime, ref SingletonScriptableObject<BlackBoard>.Instance.saveData.TimeEnergy, SingletonScriptableObject<BlackBoard>.Instance.ChangeEnergy, SingletonScriptableObject<BlackBoard>.Instance.saveData.sleeping);
+                ExtTimer.Update(hungryTime, ref SingletonScriptableObject<BlackBoard>.Instance.saveData.TimeEat, SingletonScriptableObject<BlackBoard>.Instance.ChangeHungry, false);
+                ExtTimer.Update(happyTime, ref SingletonScriptableObject<BlackBoard>.Instance.saveData.TimeHappy, SingletonScriptableObject<BlackBoard>.Instance.ChangeHappy, false);
+                // The energy timer is the only one that gets the sleeping flag.
+                ExtTimer.Update(energyTime, ref SingletonScriptableObject<BlackBoard>.Instance.saveData.TimeEnergy, SingletonScriptableObject<BlackBoard>.Instance.ChangeEnergy, SingletonScriptableObject<BlackBoard>.Instance.saveData.sleeping);
             }
 
             yield return wait;

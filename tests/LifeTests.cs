@@ -220,10 +220,12 @@ namespace Tests
                     Assert.False(Game.Save.isEvolving);
                 }
                 Assert.Contains(GameManager.Instance.pet.data.pixType, Game.Save.petBook);
+                Assert.Contains("design:unlock:" + GameManager.Instance.pet.data.pixType.type + ":Adult:Good:Good", GameAnalyticsSDK.GameAnalytics.Events);
                 game.Run("tap Evolve");
                 Assert.Contains("Your pet will be reborn as an egg. Go on?", game.Show());
                 game.Run("tap Ok", "wait 1804");
                 Assert.Equal(PixType.Age.Egg, Age);
+                Assert.Equal("progression:Start:2:0_baby:0_evolving", GameAnalyticsSDK.GameAnalytics.Events.Last(e => e.StartsWith("progression:")));
             }
         }
 
