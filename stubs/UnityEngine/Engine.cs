@@ -218,13 +218,6 @@ namespace UnityEngine
 
         internal static Object Clone(Object original, Transform parent)
         {
-            if (original is ScriptableObject so)
-            {
-                var copy = ScriptableObject.CreateInstance(so.GetType());
-                CopySerialized(so, copy, new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance));
-                copy.name = so.name + "(Clone)";
-                return copy;
-            }
             GameObject root = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             suspend++;
