@@ -29,7 +29,6 @@ public class BaseController : MonoBehaviour
 
     protected Animator anim;
     protected Bocadillo bocadillo;
-    protected UIPix uiPix;
 
     private SpriteRenderer spriteRenderer;
     private ActionUI actionUI;
@@ -69,7 +68,6 @@ public class BaseController : MonoBehaviour
 
     public void Init(UIPix uiPix, Bocadillo bocadillo)
     {
-        this.uiPix = uiPix;
         this.bocadillo = bocadillo;
     }
 

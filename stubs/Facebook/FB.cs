@@ -20,7 +20,6 @@ namespace Facebook.Unity
     {
         string Error { get; }
         IDictionary<string, object> ResultDictionary { get; }
-        bool Cancelled { get; }
     }
 
     public interface ILoginResult : IResult
@@ -51,7 +50,6 @@ namespace Facebook.Unity
     {
         public string Error { get; set; }
         public IDictionary<string, object> ResultDictionary { get; set; }
-        public bool Cancelled { get; set; }
         public AccessToken AccessToken { get; set; }
         public Texture2D Texture { get; set; }
     }
@@ -80,7 +78,7 @@ namespace Facebook.Unity
             {
                 if (account == null)
                 {
-                    callback?.Invoke(new Result { Cancelled = true, ResultDictionary = new Dictionary<string, object>() });
+                    callback?.Invoke(new Result { ResultDictionary = new Dictionary<string, object>() });
                     return;
                 }
                 AccessToken.CurrentAccessToken = new AccessToken(account.token, account.userId);

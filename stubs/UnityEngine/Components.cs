@@ -119,12 +119,10 @@ namespace UnityEngine
     {
     }
 
-    // An orthographic camera: orthographicSize is half the height of the view in world units.
+    // An orthographic camera: m_OrthographicSize is half the height of the view in world units.
     public sealed class Camera : Behaviour
     {
         [SerializeField] private float m_OrthographicSize = 5f;
-
-        public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
 
         public static Camera main
         {
