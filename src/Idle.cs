@@ -40,6 +40,10 @@ public sealed class Idle : FSM.StateBase<Idle>, FSM.FSMState<GameManager>
             return;
         }
 
+        own.uiController.evolve.onClickDown += OnEvolvePressed;
+        entity.uiController.bgActionUI.sleep.onStateChanged += Sleep;
+        entity.uiController.bgActionUI.paseo.onClickUp += OpenPaseo;
+
         // Poop and sickness timers run only for a PetController; being sick after the poop and
         // sick checks leaves Idle right away.
         if (entity.pet is PetController)
@@ -55,10 +59,6 @@ public sealed class Idle : FSM.StateBase<Idle>, FSM.FSMState<GameManager>
 
             InitAutoEvolve(true);
         }
-
-        own.uiController.evolve.onClickDown += OnEvolvePressed;
-        entity.uiController.bgActionUI.sleep.onStateChanged += Sleep;
-        entity.uiController.bgActionUI.paseo.onClickUp += OpenPaseo;
     }
 
     public void Execute(GameManager entity)

@@ -242,6 +242,29 @@ namespace Tests
         }
 
         [Fact]
+        public void APetWhoseEvolveTimePassedWhileClosedEvolvesOnceAndStillSleeps()
+        {
+            string data;
+            using (var game = Game.Hatched())
+            {
+                data = game.Data;
+            }
+            using (var game = new Game(data, start: Game.Day.AddHours(3)))
+            {
+                game.Run("wait 3", "tap Play", "wait 1");
+                Assert.True(Game.Save.isEvolving);
+                game.Run("tap Evolve");
+                Assert.DoesNotContain("Evolve your pet?", game.Show());
+                game.Run("wait 1801");
+                Assert.Equal(PixType.Age.Teen, Age);
+                game.Run("pause", "wait 7700", "resume", "wait 1", "tap Sleep");
+                Assert.True(Game.Save.sleeping);
+                game.Run("wait 30000");
+                Assert.False(Game.Save.sleeping);
+            }
+        }
+
+        [Fact]
         public void TheNextFormFollowsTheFoodQualitiesEaten()
         {
             using (var game = Game.Hatched())
