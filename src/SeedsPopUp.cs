@@ -90,8 +90,8 @@ public class SeedsPopUp : PopUp
           {
               if (SingletonScriptableObject<BlackBoard>.Instance.GetCoins(seed.typeCoin) >= seed.value)
               {
-                  SingletonScriptableObject<BlackBoard>.Instance.SetCoins(seed.typeCoin, -seed.value);
-                  target.PlantSeed(button.data as SeedScriptable);
+                  if (target.PlantSeed(button.data as SeedScriptable))
+                      SingletonScriptableObject<BlackBoard>.Instance.SetCoins(seed.typeCoin, -seed.value);
                   Close();
               }
               else

@@ -91,6 +91,20 @@ namespace Tests
         }
 
         [Fact]
+        public void ASeedForAnOccupiedPotIsNotPaidFor()
+        {
+            using (var game = InGarden())
+            {
+                game.Run("tap PlantPot1/Pot", "tap Seed1", "tap Yes");
+                var seed = Pot("pot1").seed;
+                game.Run("tap PlantPot1/Pot", "tap Seed1", "tap Yes");
+                Assert.Equal(90, Game.Save.coins);
+                Assert.Same(seed, Pot("pot1").seed);
+                Assert.DoesNotContain("SeedsPopUp", game.Show());
+            }
+        }
+
+        [Fact]
         public void ABetterPotShortensTheGrowthAndAllowsBetterSeeds()
         {
             using (var game = InGarden())
