@@ -20,13 +20,17 @@ namespace Example
         private readonly int seed;
         private readonly DateTime startDate;
         private readonly TextWriter output;
+        private readonly string serverPath;
+        private readonly string[] facebook;
 
-        public Host(string dataPath, int seed, DateTime startDate, TextWriter output)
+        public Host(string dataPath, int seed, DateTime startDate, TextWriter output, string serverPath = null, string[] facebook = null)
         {
             this.dataPath = dataPath;
             this.seed = seed;
             this.startDate = startDate;
             this.output = TextWriter.Synchronized(output);
+            this.serverPath = serverPath;
+            this.facebook = facebook;
         }
 
         public bool Ended { get; private set; }
@@ -35,6 +39,8 @@ namespace Example
         {
             Directory.CreateDirectory(dataPath);
             Player.Reset(dataPath, seed, startDate, language);
+            Player.ServerPath = serverPath;
+            Player.FacebookAccount = facebook;
             Art.Reset();
             Application.logMessageReceived += OnLog;
             Player.UrlOpened += OnUrl;

@@ -11,18 +11,22 @@ namespace Example
         public static int Main(string[] args)
         {
             string data = Path.Combine(Directory.GetCurrentDirectory(), "save");
+            string server = Path.Combine(Directory.GetCurrentDirectory(), "server");
+            string[] facebook = null;
             int seed = Environment.TickCount;
             for (int i = 0; i + 1 < args.Length; i += 2)
             {
                 if (args[i] == "--data") data = args[i + 1];
                 else if (args[i] == "--seed") seed = int.Parse(args[i + 1]);
+                else if (args[i] == "--server") server = args[i + 1];
+                else if (args[i] == "--facebook") facebook = args[i + 1].Split(',');
                 else
                 {
-                    Console.Error.WriteLine("usage: example [--data DIR] [--seed N]");
+                    Console.Error.WriteLine("usage: example [--data DIR] [--seed N] [--server DIR] [--facebook NAME[,FRIEND...]]");
                     return 2;
                 }
             }
-            var host = new Host(data, seed, DateTime.Now, Console.Out);
+            var host = new Host(data, seed, DateTime.Now, Console.Out, server, facebook);
             host.Start();
             if (Console.IsInputRedirected)
             {

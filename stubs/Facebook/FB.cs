@@ -1,6 +1,7 @@
 // Stand-in for the Facebook SDK (Facebook.Unity), a sign-in service. A login is cancelled unless a test's own
-// call to FacebookStandIn.SetAccount set an account; the friends and their (blank) pictures are what that call
-// set. Callbacks come on the main thread in the next frame, as the SDK's do.
+// call to FacebookStandIn.SetAccount set an account, or the host gave the phone's (Player.FacebookAccount); the
+// friends and their (blank) pictures are that account's. Callbacks come on the main thread in the next frame,
+// as the SDK's do.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -73,7 +74,7 @@ namespace Facebook.Unity
 
         public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
-            var account = FacebookStandIn.account;
+            var account = FacebookStandIn.Current;
             Player.Post(() =>
             {
                 if (account == null)
@@ -88,10 +89,10 @@ namespace Facebook.Unity
 
         public static void LogOut() { AccessToken.CurrentAccessToken = null; }
 
-        // Answers "/me/friends" and "/{id}/picture..." from the account a test set.
+        // Answers "/me/friends" and "/{id}/picture..." from the account logged in to.
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback, IDictionary<string, string> formData = null)
         {
-            var account = FacebookStandIn.account;
+            var account = FacebookStandIn.Current;
             var result = new Result { ResultDictionary = new Dictionary<string, object>() };
             string[] parts = query.Split('?')[0].Trim('/').Split('/');
             if (!IsLoggedIn || account == null) result.Error = "An active access token must be used to query information about the current user.";
@@ -116,6 +117,19 @@ namespace Facebook.Unity
         }
 
         internal static Account account;
+
+        // A test's account, else the phone's: ids and tokens made from the names.
+        internal static Account Current
+        {
+            get
+            {
+                string[] names = Player.FacebookAccount;
+                if (account != null || names == null || names.Length == 0) return account;
+                return new Account { userId = Id(names[0]), token = "token-" + Id(names[0]), friends = names.Skip(1).Distinct().ToDictionary(Id, n => n) };
+            }
+        }
+
+        private static string Id(string name) { return "fb-" + name.ToLowerInvariant(); }
 
         public static void SetAccount(string userId, string token, IDictionary<string, string> friends)
         {

@@ -1,8 +1,10 @@
 // Stand-in for Firebase Authentication (Firebase.Auth), a sign-in service: users are made locally, with no
-// network. An anonymous user gets a new id; a Facebook credential signs in the user it is linked to, or a new
+// network. The anonymous user is kept on the device (the data folder) until SignOut, and anonymous sign-in
+// returns it; the first one gets a new id. A Facebook credential signs in the user it is linked to, or a new
 // one. Tasks complete on the thread pool.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Threading.Tasks;
 
 namespace Firebase.Auth
@@ -48,9 +50,16 @@ namespace Firebase.Auth
 
         public FirebaseUser CurrentUser { get; private set; }
 
+        private static string UserFile { get { return Path.Combine(UnityEngine.Application.persistentDataPath, "firebase-user"); } }
+
         public Task<FirebaseUser> SignInAnonymouslyAsync()
         {
-            return Task.Run(() => CurrentUser = new FirebaseUser(Guid.NewGuid().ToString("N").Substring(0, 20)));
+            string file = UserFile;
+            return Task.Run(() =>
+            {
+                if (!File.Exists(file)) File.WriteAllText(file, Guid.NewGuid().ToString("N").Substring(0, 20));
+                return CurrentUser = new FirebaseUser(File.ReadAllText(file));
+            });
         }
 
         public Task<FirebaseUser> SignInWithCredentialAsync(Credential credential)
@@ -69,7 +78,11 @@ namespace Firebase.Auth
             });
         }
 
-        public void SignOut() { CurrentUser = null; }
+        public void SignOut()
+        {
+            CurrentUser = null;
+            File.Delete(UserFile);
+        }
     }
 }
 
@@ -89,13 +102,23 @@ namespace Firebase.Extensions
         public static Task ContinueWithOnMainThread<T>(this Task<T> task, Action<Task<T>> continuation)
         {
             int generation = UnityEngine.Player.Generation;
-            return task.ContinueWith(t => UnityEngine.Player.Post(() => continuation(t), generation));
+            UnityEngine.Engine.ServiceCall(1);
+            return task.ContinueWith(t =>
+            {
+                UnityEngine.Player.Post(() => continuation(t), generation);
+                UnityEngine.Engine.ServiceCall(-1);
+            });
         }
 
         public static Task ContinueWithOnMainThread(this Task task, Action<Task> continuation)
         {
             int generation = UnityEngine.Player.Generation;
-            return task.ContinueWith(t => UnityEngine.Player.Post(() => continuation(t), generation));
+            UnityEngine.Engine.ServiceCall(1);
+            return task.ContinueWith(t =>
+            {
+                UnityEngine.Player.Post(() => continuation(t), generation);
+                UnityEngine.Engine.ServiceCall(-1);
+            });
         }
     }
 }

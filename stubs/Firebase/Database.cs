@@ -1,10 +1,12 @@
-// Stand-in for the Firebase Realtime Database (Firebase.Database), a server: one in-memory tree shared by the
-// process. Integers read back as long and empty nodes do not exist. Tasks complete on the thread pool, in the
-// order they were asked; ValueChanged handlers are called on the main thread, with the current value when added
-// and again whenever the value at their path changes.
+// Stand-in for the Firebase Realtime Database (Firebase.Database), a server: one tree shared by the process,
+// kept in database.json in the host's server folder (Player.ServerPath), read at first use and written after
+// each change, or only in memory when there is none. Integers read back as long and empty nodes do not exist.
+// Tasks complete on the thread pool, in the order they were asked; ValueChanged handlers are called on the main
+// thread, with the current value when added and again whenever the value at their path changes.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text.Json;
 using System.Threading.Tasks;
@@ -111,7 +113,8 @@ namespace Firebase.Database
         }
 
         private static readonly object gate = new object();
-        private static Dictionary<string, object> root = new Dictionary<string, object>();
+        private static Dictionary<string, object> root;
+        private static string file;
         private static readonly List<Listener> listeners = new List<Listener>();
         private static Task last = Task.CompletedTask;
 
@@ -119,13 +122,31 @@ namespace Firebase.Database
         {
             lock (listeners)
             {
-                var next = last.ContinueWith(_ => operation(), TaskScheduler.Default);
+                UnityEngine.Engine.ServiceCall(1);
+                var next = last.ContinueWith(_ =>
+                {
+                    try { return operation(); }
+                    finally { UnityEngine.Engine.ServiceCall(-1); }
+                }, TaskScheduler.Default);
                 last = next;
                 return next;
             }
         }
 
         internal static Task InOrder(Action operation) { return InOrder(() => { operation(); return true; }); }
+
+        private static Dictionary<string, object> Root
+        {
+            get
+            {
+                if (root == null)
+                {
+                    file = UnityEngine.Player.ServerPath == null ? null : Path.Combine(UnityEngine.Player.ServerPath, "database.json");
+                    root = file != null && File.Exists(file) ? (Dictionary<string, object>)FromJson(File.ReadAllText(file)) : new Dictionary<string, object>();
+                }
+                return root;
+            }
+        }
 
         internal static DataSnapshot Snapshot(string path)
         {
@@ -134,7 +155,7 @@ namespace Firebase.Database
 
         private static object Find(string path)
         {
-            object node = root;
+            object node = Root;
             if (path.Length == 0) return node;
             foreach (var key in path.Split('/'))
             {
@@ -149,11 +170,11 @@ namespace Firebase.Database
             var changed = new List<Listener>();
             lock (gate)
             {
+                var node = Root;
                 if (path.Length == 0) root = value as Dictionary<string, object> ?? new Dictionary<string, object>();
                 else
                 {
                     string[] keys = path.Split('/');
-                    var node = root;
                     for (int i = 0; i < keys.Length - 1; i++)
                     {
                         if (!(node.TryGetValue(keys[i], out object next) && next is Dictionary<string, object> d))
@@ -166,6 +187,11 @@ namespace Firebase.Database
                     }
                     if (Empty(value)) node.Remove(keys[keys.Length - 1]);
                     else node[keys[keys.Length - 1]] = value;
+                }
+                if (file != null)
+                {
+                    Directory.CreateDirectory(Path.GetDirectoryName(file));
+                    File.WriteAllText(file, Json(root));
                 }
                 foreach (var l in listeners)
                 {

@@ -6,6 +6,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Threading;
 
 namespace UnityEngine
 {
@@ -41,6 +42,11 @@ namespace UnityEngine
         }
 
         internal static void Post(Action action) { posted.Enqueue(action); }
+
+        // Service calls whose answer is not posted yet: a frame waits for them, as over a fast network.
+        private static int serviceCalls;
+
+        internal static void ServiceCall(int change) { Interlocked.Add(ref serviceCalls, change); }
 
         #region Messages
 
@@ -491,6 +497,7 @@ namespace UnityEngine
             deltaTime = dt;
             time += dt;
             realtime += dt;
+            SpinWait.SpinUntil(() => Volatile.Read(ref serviceCalls) == 0, 5000);
             while (posted.TryDequeue(out Action action))
             {
                 try { action(); } catch (Exception e) { Debug.LogException(e); }

@@ -12,6 +12,12 @@ namespace UnityEngine
 
         public static bool Paused { get; private set; }
 
+        // The server's folder: the Firebase stand-in keeps its database there between runs; none keeps it in memory.
+        public static string ServerPath { get; set; }
+
+        // The phone's Facebook account by name, then its friends' names; none cancels a login.
+        public static string[] FacebookAccount { get; set; }
+
         // Counts the players made by Reset; a callback of an earlier one is not run.
         public static int Generation { get; private set; }
 
