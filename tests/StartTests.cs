@@ -105,6 +105,8 @@ namespace Tests
                 var manager = ScriptableObject.CreateInstance<LocalizationManager>();
                 Assert.Equal("Wake it up for 5 gems?", manager.GetText("KEY_POP_PAYWAKEUP", "%", "5"));
                 Assert.Equal("Two skulls, you lose! You earn 3", manager.GetText("KEY_MEMORY_LOSE", new[] { "%" }, new[] { "3" }));
+                Assert.Equal(1, manager.GetTextLines("KEY_INFO_HUNGRY"));
+                Assert.Equal(0, manager.GetTextLines("KEY_MISSING"));
                 Assert.Equal("SPANISH", manager.getLanguageLoaded().ToUpper());
             }
         }

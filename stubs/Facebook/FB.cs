@@ -125,7 +125,7 @@ namespace Facebook.Unity
             {
                 string[] names = Player.FacebookAccount;
                 if (account != null || names == null || names.Length == 0) return account;
-                return new Account { userId = Id(names[0]), token = "token-" + Id(names[0]), friends = names.Skip(1).Distinct().ToDictionary(Id, n => n) };
+                return new Account { userId = Id(names[0]), token = "token-" + Id(names[0]), friends = names.Skip(1).ToDictionary(Id, n => n) };
             }
         }
 

@@ -101,13 +101,7 @@ namespace Firebase.Extensions
     {
         public static Task ContinueWithOnMainThread<T>(this Task<T> task, Action<Task<T>> continuation)
         {
-            int generation = UnityEngine.Player.Generation;
-            UnityEngine.Engine.ServiceCall(1);
-            return task.ContinueWith(t =>
-            {
-                UnityEngine.Player.Post(() => continuation(t), generation);
-                UnityEngine.Engine.ServiceCall(-1);
-            });
+            return ((Task)task).ContinueWithOnMainThread(t => continuation(task));
         }
 
         public static Task ContinueWithOnMainThread(this Task task, Action<Task> continuation)
