@@ -197,14 +197,15 @@ public sealed class Idle : FSM.StateBase<Idle>, FSM.FSMState<GameManager>
 
             BlackBoard.Instance.saveData.LastTimeCheckSick = UnbiasedTime.Instance.Now();
 
-            // After more than 8 hours away there is a 25% chance the pet starts sick.
+            // After more than 8 hours away there is a 25% chance the pet starts sick; Enter then
+            // leaves Idle, once this timer is set and can be stopped.
             if (timeSpan.TotalHours > 8)
             {
                 float random = UnityEngine.Random.Range(0f, 100f);
 
                 if (random <= 25f)
                 {
-                    own.ChangeState(StateBase<SickState>.Instance);
+                    BlackBoard.Instance.SetSickState(true);
                     GameAnalyticsManager.SendDesignEvent(GameAnalyticsManager.Category.ill, "ill");
                 }
             }

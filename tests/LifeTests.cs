@@ -157,7 +157,16 @@ namespace Tests
                 using (var game = new Game(data, seed, Game.Day.AddHours(10)))
                 {
                     game.Run("wait 3", "tap Play", "wait 1");
-                    if (Game.Save.dataPix.sick) sick++;
+                    if (!Game.Save.dataPix.sick) continue;
+                    sick++;
+                    // Cured and asleep, a weak pet is rolled for sickness no more.
+                    Game.Save.TimeToAutoEvolve = Game.Day.AddDays(30);
+                    game.Run("tap Medicine");
+                    ManagerShop.Instance.GetSimpleObject("HightSick").value = 1000;
+                    BlackBoard.Instance.ChangeHungry(-100);
+                    BlackBoard.Instance.ChangeEnergy(-90);
+                    game.Run("tap Sleep", "wait 3601");
+                    Assert.False(Game.Save.dataPix.sick);
                 }
             }
             Assert.InRange(sick, 1, 11);
