@@ -85,6 +85,8 @@ public class PopUpManager : PopUpManagerBase<PopUpManager>
             if (block != null)
             {
                 Destroy(block);
+                // Destroy waits for the end of the frame.
+                block = null;
             }
         }
         else
