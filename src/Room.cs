@@ -182,8 +182,8 @@ public class Room : MonoBehaviour
 
     Furniture furniAux;
     /// <summary>
-    /// Reverts visuals to the saved state and returns the last previewed furniture, null if Set was
-    /// never called.
+    /// Reverts visuals and the preview to the saved state and returns the last previewed furniture,
+    /// null if Set was never called.
     /// </summary>
     public virtual Furniture SetDefault()
     {
@@ -195,6 +195,7 @@ public class Room : MonoBehaviour
         var dataFuni2 = Singleton<ManagerShop>.Instance.GetFurnitureData(stored.nameObjectRight);
         this.objectRight.transform.localPosition = dataFuni2.localPosition;
         objectRight.sprite = dataFuni2.realSprite;
+        prevStored = new RoomStored(stored);
         focused = false;
         if (GetType() == typeof(Room))
         {

@@ -94,8 +94,11 @@ namespace Tests
                 game.Run("tap Cancel");
                 Assert.Contains("BG/Bedroom/Wall: wallbedroom", game.Show());
                 Assert.Equal(100, Game.Save.coins);
+                game.Run("tap Shop", "tap Right", "tap Floor", "tap Ok");
+                Assert.Equal("WallBedroom", Bedroom.GetStored.nameWall);
+                Assert.Contains("BG/Bedroom/Wall: wallbedroom", game.Show());
                 game.Run("tap Shop", "tap Right", "tap Wall", "tap Ok");
-                Assert.Equal(80, Game.Save.coins);
+                Assert.Equal(70, Game.Save.coins);
                 Assert.Equal("WallFlowers", Bedroom.GetStored.nameWall);
                 Assert.Contains("WallFlowers", Game.Save.furnitureUnLocked);
                 Assert.Contains("BG/Bedroom/Wall: wallflowers", game.Show());
