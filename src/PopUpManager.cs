@@ -117,11 +117,12 @@ public class PopUpManager : PopUpManagerBase<PopUpManager>
     }
 
     /// <summary>
-    /// This does not close the active pop-up or assign activePopUp, so a won pop-up can stack on
-    /// top of another; it still replaces closeAction.
+    /// Closes the active pop-up first, as closeAction is replaced; the won pop-up is not tracked as
+    /// activePopUp.
     /// </summary>
     public WonPopUp ShowWonPopUp(string coins, string title, System.Action onClose)
     {
+        CloseActivePopUp();
         closeAction = onClose;
         return wonPopUpGame.Open(PopUpManager.Instance, parentOfPopUp, coins, title);
     }

@@ -38,11 +38,15 @@ namespace Tests
                 Assert.Equal("+5", game.Note);
                 Assert.Equal(6, Cards.Count(c => c.GetSpriteRenderer.sprite.name == "card_back"));
                 TapPair(game, true);
+                game.Run("tap Info");
                 TapPair(game, true);
                 Assert.Contains("PopUps/WonPopUp(Clone)/Title: \"YOU WON!\"", game.Show());
+                Assert.DoesNotContain("InfoPopUp(Clone)", game.Show());
                 Assert.Equal(130, Game.Save.coins);
                 game.Run("tap WonPopUp/Close", "wait 0.1");
                 Assert.DoesNotContain("CardGame(Clone)", game.Show());
+                game.Run("tap Info");
+                Assert.Contains("InfoPopUp(Clone)", game.Show());
                 Assert.True(GameManager.Instance.uiController.bgScroller.enabled);
                 Assert.False(GameObject.Find("Music").GetComponent<AudioSource>().isPlaying);
             }
