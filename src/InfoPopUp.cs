@@ -1,3 +1,4 @@
+using System;
 using Firebase.Database;
 using UnityEngine;
 
@@ -221,14 +222,13 @@ public class InfoPopUp : PopUp {
     }
 
     public void OnSetViews(object sender, ValueChangedEventArgs arg) {
-        Debug.Log("Upd view" + (long)arg.Snapshot.Value);
-        // The cast assumes the stored value is an integer, which the database client returns as
-        // long. A missing or non-integer node throws.
-        views.text = VALVAVEL_SUtils.FormatText((long)arg.Snapshot.Value);
+        Debug.Log("Upd view" + Convert.ToInt64(arg.Snapshot.Value));
+        // The database client returns integers as long; a node that does not exist yet counts 0.
+        views.text = VALVAVEL_SUtils.FormatText(Convert.ToInt64(arg.Snapshot.Value));
     }
 
     public void OnSetLikes(object sender, ValueChangedEventArgs arg) {
-        Debug.Log("Upd likes" + (long)arg.Snapshot.Value);
-        likes.text = VALVAVEL_SUtils.FormatText((long)arg.Snapshot.Value);
+        Debug.Log("Upd likes" + Convert.ToInt64(arg.Snapshot.Value));
+        likes.text = VALVAVEL_SUtils.FormatText(Convert.ToInt64(arg.Snapshot.Value));
     }
 }

@@ -181,6 +181,8 @@ namespace Tests
                 game.Until(() => game.Show().Contains("SocialPanel/Views: \"0\""));
                 FirebaseDatabase.DefaultInstance.RootReference.Child("social/" + Uid + "/views").SetValueAsync(3).Wait();
                 game.Until(() => game.Show().Contains("SocialPanel/Views: \"3\""));
+                FirebaseDatabase.DefaultInstance.RootReference.Child("social/" + Uid).SetValueAsync(null).Wait();
+                game.Until(() => game.Show().Contains("SocialPanel/Views: \"0\""));
                 game.Run("tap Random");
                 game.Until(() => Player.ActiveScene == "Social" && game.Show().Contains("UI/Name: \"Annie\""));
             }
