@@ -209,9 +209,9 @@ public class PaseoGame : MiniGameBase
             for (int i = 0; i < sky.Length; i++)
             {
                 var pos = sky[i].localPosition;
-                // Repeat with a negative length wraps each sky tile over one tile width, offset by
-                // its index, so the tiles scroll in a loop.
-                pos.x = Mathf.Repeat(Time.time * -speedSky, (-distance)) + distance * i;
+                // Each sky tile moves left over one tile width, offset by its index, and wraps, so
+                // the tiles scroll in a loop.
+                pos.x = -Mathf.Repeat(Time.time * speedSky, distance) + distance * i;
                 sky[i].localPosition = pos;
             }
         }

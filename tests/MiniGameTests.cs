@@ -84,6 +84,10 @@ namespace Tests
             {
                 BlackBoard.Instance.ChangeHappy(-50);
                 game.Run("tap Paseo", "wait 2");
+                var sky = GameObject.Find("Sky1").transform;
+                float skyX = sky.localPosition.x;
+                game.Run("wait 1");
+                Assert.True(sky.localPosition.x < skyX);
                 Assert.True(GameManager.Instance.pet.pauseTimers);
                 Assert.False(GameManager.Instance.uiController.bgScroller.enabled);
                 Assert.DoesNotContain("UI/Contain/Shop", game.Show());
