@@ -23,12 +23,12 @@ public class SliderSprite : MonoBehaviour {
 	{
 		// Bar i is shown only when (i+1)/Count is at most fillAmount, so with 4 bars and fill 0.6,
 		// only the first two show.
-		float step = 1.0f/bars.Count;
 		float relleno = 0;
 		for (int i = 0; i < bars.Count; i++)
 		{
 			
-			relleno += step;
+			// Computed, not summed: ten steps of 0.1 add up to a little over 1.
+			relleno = (i + 1f) / bars.Count;
 			if (relleno <= fillAmount)
 			{
 				bars[i].SetActive(true);

@@ -103,7 +103,8 @@ public class SpriteText : MonoBehaviour
         Line lineActual = new Line();
         parrafo.Clear();
         parrafo.Add(new Line());
-        for (int i = 0; i < text.Length; i++)
+        // One more pass after the last letter when the last word overflowed, to wrap it.
+        for (int i = 0; i < text.Length || prexYSpacing > maxPixelsPerLine; i++)
         {
             // A single word wider than the whole line can never fit, so generation stops here and
             // leaves the glyphs built so far.
@@ -163,7 +164,7 @@ public class SpriteText : MonoBehaviour
             renderer.color = spriteFont.SetColor(cchar, color);
             renderer.sortingOrder = order;
         }
-        // The last line never wraps, so its width is the full running advance.
+        // The last line holds no overflow, so its width is the full running advance.
         parrafo[parrafo.Count - 1].spacing = prexYSpacing;
         Align(parrafo[parrafo.Count - 1]);
         _text = text;

@@ -115,6 +115,9 @@ namespace Tests
                 var wrapped = Text("AAAA BBBB", 30);
                 game.Run("wait 0.04");
                 Assert.Equal(new[] { 0f, 0f, 0f, 0f, -9f, -9f, -9f, -9f }, Letters(wrapped).Select(l => l.localPosition.y));
+                var lastWord = Text("AAAA AB", 30);
+                game.Run("wait 0.04");
+                Assert.Equal(new[] { 0f, 0f, 0f, 0f, -9f, -9f }, Letters(lastWord).Select(l => l.localPosition.y));
 
                 var right = Text("AB", 150, SpriteText.Alignment.Right);
                 var center = Text("AB", 150, SpriteText.Alignment.Center);
@@ -143,6 +146,10 @@ namespace Tests
                 Assert.Equal(new[] { true, true, false, false }, bars.Select(b => b.activeSelf));
                 slider.FillAmount = 2;
                 Assert.All(bars, b => Assert.True(b.activeSelf));
+                var tenBars = Enumerable.Range(0, 10).Select(i => new GameObject("Bar" + i)).ToList();
+                Build.Set(slider, "bars", tenBars);
+                slider.FillAmount = 1;
+                Assert.All(tenBars, b => Assert.True(b.activeSelf));
 
                 var mixer = Art.Mixer;
                 AudioMixerManager.SetVolumeMusic(mixer, -10);
