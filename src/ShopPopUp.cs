@@ -208,6 +208,7 @@ public class ShopPopUp : PopUp
         {
             button.onClickUp -= ButtonInventoryPressed;
         }
+        inventory.onClickUp -= InventoryPressed;
     }
     private void SwitchShop(bool right)
     {
