@@ -19,9 +19,8 @@ public sealed class EvolutionState : FSM.StateBase<EvolutionState>, FSM.FSMState
         if (entity.pet != null)
         {
             entity.pet.Sleeping(true, entity.Zzz);
+            entity.pet.EvolutionStart(!x);
         }
-
-        entity.pet.EvolutionStart(!x);
     }
 
     public void Execute(GameManager entity)
