@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using Firebase.Extensions;
 using UnityEngine;
 
 
@@ -75,12 +77,12 @@ public class FriendViewer : MonoBehaviour {
     }
     private void UpdateLikes(string id, FriendButton button)
     {
-        // The result comes back on a continuation, and the button is only updated when the task
-        // has completed.
-        Singleton<FireBaseManager>.Instance.GetSocialTableReference(id).Child("likes").GetValueAsync().ContinueWith(task => {
-            if (task.IsCompleted)
+        // The result comes back on a continuation on the main thread, and the button is only updated
+        // when the task has succeeded; no likes stored counts 0.
+        Singleton<FireBaseManager>.Instance.GetSocialTableReference(id).Child("likes").GetValueAsync().ContinueWithOnMainThread(task => {
+            if (task.IsCompleted && !task.IsFaulted)
             {
-                button.SetLikes(task.Result.Value.ToString());
+                button.SetLikes(Convert.ToInt64(task.Result.Value).ToString());
             }
         });
     }
@@ -103,6 +105,7 @@ public class FriendViewer : MonoBehaviour {
 
     void SetButtons(bool right)
     {
+        if (friends == null) return;
         // Moves right only while another page starts inside the list. With 4 buttons and 10
         // friends the start goes 0, 4, 8, and from 8 it stays put.
         if (right && indexInvent + friendButtons.Count < friends.Count)
