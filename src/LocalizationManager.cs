@@ -110,7 +110,7 @@ public class LocalizationManager : ScriptableObject {
 
             return isLoaded;
         } else { //language already loaded
-            return isLoaded;
+            return true;
         }
     }
 
@@ -151,6 +151,7 @@ public class LocalizationManager : ScriptableObject {
             _systemLanguage = SystemLanguage.Italian;
             break;
         case "po":
+        case "pt":
         case "portuguese":
             _systemLanguage = SystemLanguage.Portuguese;
             break;
@@ -275,7 +276,7 @@ public class LocalizationManager : ScriptableObject {
             } else if (_str [i].Equals ('"') && isQuoted) {
                 isQuoted = false;
             } else if (_str [i].Equals (TextFileSplitter[0]) && isQuoted) {
-                _str = ReplaceAt (_str, i, '@');
+                _str = ReplaceAt (_str, i, '\u001F');
             }
         }
 
@@ -284,7 +285,7 @@ public class LocalizationManager : ScriptableObject {
 
     private string cleanSafeChars(string _str)
     {
-        return _str.Replace ('@', TextFileSplitter [0]);
+        return _str.Replace ('\u001F', TextFileSplitter [0]);
     }
 
     private string cleanQuotes(string _str)
