@@ -137,15 +137,17 @@ public class NotificationsSender : MonoBehaviour
         for (int i = 0; i < SingletonScriptableObject<BlackBoard>.Instance.saveDataGarden.plantPots.Count; i++)
         {
             // Only the first pot with a seed gets its ready and spoiled reminders, because of the
-            // break. These two spans are not checked for being negative.
+            // break; a time already passed gets none.
             if(SingletonScriptableObject<BlackBoard>.Instance.saveDataGarden.plantPots[i].seed != null)
             {
                 span = SingletonScriptableObject<BlackBoard>.Instance.saveDataGarden.plantPots[i].seed.timeBorn - UnbiasedTime.Instance.Now();
-                ScheduleCustom(id, span, "PIX", "La planta está lista", NotificationIcon.Event);
+                if (span.Ticks > 0)
+                    ScheduleCustom(id, span, "PIX", "La planta está lista", NotificationIcon.Event);
                 id++;
 
                 span = SingletonScriptableObject<BlackBoard>.Instance.saveDataGarden.plantPots[i].seed.timeToDie - UnbiasedTime.Instance.Now();
-                ScheduleCustom(id, span, "PIX", "La planta se ha echado a perder.", NotificationIcon.Event);
+                if (span.Ticks > 0)
+                    ScheduleCustom(id, span, "PIX", "La planta se ha echado a perder.", NotificationIcon.Event);
                 id++;
                 break;
             }

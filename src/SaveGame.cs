@@ -38,9 +38,11 @@ public static class SaveGame
 		if (File.Exists(path))
 		{
 			BinaryFormatter binaryFormatter = new BinaryFormatter();
-			FileStream fileStream = File.Open(path, FileMode.Open);
-			T data = (T)binaryFormatter.Deserialize(fileStream);
-			fileStream.Close();
+			T data;
+			using (FileStream fileStream = File.Open(path, FileMode.Open))
+			{
+				data = (T)binaryFormatter.Deserialize(fileStream);
+			}
 			Debug.Log(data + " loaded from: " + path);
 			return data;
 		}

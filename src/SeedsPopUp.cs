@@ -75,11 +75,11 @@ public class SeedsPopUp : PopUp
 
         time = new DateTime();
         time = time.AddMinutes(seed.minutesToMadure);
-        timeToMature = string.Format("{0}:{1}", time.Hour, time.Minute.ToString("00"));
+        timeToMature = string.Format("{0}:{1}", (int)(time - new DateTime()).TotalHours, time.Minute.ToString("00"));
 
         time = new DateTime();
         time = time.AddMinutes(seed.minutesToDie);
-        timeToDie = string.Format("{0}:{1}", time.Hour, time.Minute.ToString("00"));
+        timeToDie = string.Format("{0}:{1}", (int)(time - new DateTime()).TotalHours, time.Minute.ToString("00"));
 
         string mainText = LocalizationManager.GetLocalizedText("KEY_GARDEN_QUESTION_SEED");
         string firstText = LocalizationManager.GetLocalizedText("KEY_GARDEN_SEED_TEXT1")+" "+ timeToMature;

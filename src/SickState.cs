@@ -83,6 +83,7 @@ public sealed class SickState : FSM.StateBase<SickState>, FSM.FSMState<GameManag
         {
             // Coins are taken before leaving the state.
             BlackBoard.Instance.SetCoins(TypeCoin.Soft, -medicineData.value);
+            GameAnalyticsManager.SendResourceEvent(GameAnalyticsSDK.GAResourceFlowType.Sink, GameAnalyticsManager.Currency.Gold, GameAnalyticsManager.ItemType.Medicine, MEDICINE_NAME, medicineData.value);
             own.ChangeState(StateBase<Idle>.Instance);
 
             Singleton<SoundManager>.Instance.PlayEffect("Heal");
@@ -96,7 +97,6 @@ public sealed class SickState : FSM.StateBase<SickState>, FSM.FSMState<GameManag
             Singleton<NotesManager>.Instance.SetText(s, true);
 
             GameAnalyticsManager.SendDesignEvent(GameAnalyticsManager.Category.action, "cure:poor", BlackBoard.Instance.saveData.dataPix.heart);
-            GameAnalyticsManager.SendResourceEvent(GameAnalyticsSDK.GAResourceFlowType.Sink, GameAnalyticsManager.Currency.Gold, GameAnalyticsManager.ItemType.Medicine, MEDICINE_NAME, 1000);
         }
     }
 

@@ -12,11 +12,11 @@ public class VALVAVEL_EntryNode : VALVAVEL_NodeBase, IConectable, IDrawable
 	public List<VALVAVEL_NodeBase> Outputs
 	{
 		get{return outputs;}
-		// The old list is emptied before it is replaced, so any other holder of that list sees it
-		// cleared.
+		// An old list is emptied before it is replaced, so any other holder of that list sees it
+		// cleared; the node's own list is kept.
 		set
 		{
-			outputs.Clear();
+			if (value != outputs) outputs.Clear();
 			outputs = value;
 		}
 	}
