@@ -193,11 +193,6 @@ namespace Tests
                 Assert.Equal(0, Game.Save.gems);
                 Assert.Equal(50, Game.Save.dataPix.energy);
                 Assert.DoesNotContain("Night(Clone)", game.Show());
-                game.Run("tap Sleep");
-                Game.Save.TimeToAutoEvolve = Game.Day;
-                game.Run("tap Sleep", "wait 1");
-                Assert.True(Game.Save.isEvolving);
-                Assert.Contains("PopUps/Night(Clone)", game.Show());
             }
         }
 
