@@ -59,7 +59,7 @@ public class GameAnalyticsManager : Singleton<GameAnalyticsManager>
 
     public static void SendResourceEvent(GAResourceFlowType flowType, Currency resourceCurrency, string itemType, string itemID, float amount)
     {
-        GameAnalytics.NewResourceEvent(flowType, resourceCurrency.ToString(), amount, itemType.ToString(), itemID);
+        GameAnalytics.NewResourceEvent(flowType, resourceCurrency.ToString(), amount, itemType, itemID);
     }
 
     public static void SendBusiness(string currency, string cartType, Currency itemType, string itemID, int amount)

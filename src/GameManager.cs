@@ -395,7 +395,7 @@ public class GameManager : Singleton<GameManager>
     /// </summary>
     public void CheckPoPosInScene(List<PoPo> popos)
     {
-        int count = 0; ;
+        int count = 0;
         for (; count < popos.Count; count++)
         {
             PoposObject[count].SetActive(popos[count].popoState > 0);

@@ -112,8 +112,7 @@ public class PetController : BaseController
 
     void AnimPixSick(bool sick)
     {
-        string sadness = sick ? "Sad" : "Idle";
-        anim.Play(sadness);
+        anim.Play(sick ? "Sad" : "Idle");
         bocadillo.Activate(sick, Singleton<GameManager>.Instance.bocadilloSad);
         if (sick)
         {

@@ -171,7 +171,7 @@ public class Room : MonoBehaviour
         {
             var pos = currentPos;
             pos.y = currentPos.y + (deltaPos.y * curveObject.Evaluate(t));
-            obj.transform.transform.localPosition = pos;
+            obj.transform.localPosition = pos;
             // At speed 2 the animation lasts about half a second.
             t += Time.deltaTime * speed;
             yield return null;

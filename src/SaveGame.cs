@@ -74,10 +74,7 @@ public static class SaveGame
 	/// <returns>Ruta de guardado</returns>
 	private static string GetCompleteAndUniquePath()
 	{
-        string path;
-		string pathStr = string.Format("{0}{1}", Application.persistentDataPath, "/");
-		path = string.Format("{0}", pathStr);
-        return path;
+		return string.Format("{0}{1}", Application.persistentDataPath, "/");
 	}
 
 	#endregion

@@ -59,7 +59,7 @@ public class SpriteText : MonoBehaviour
     private void OnDrawGizmos()
     {
         Gizmos.color = Color.blue;
-        int precentr = (alignment == Alignment.Center ? -(int)(maxPixelsPerLine / 2) : 0);
+        int precentr = (alignment == Alignment.Center ? -(maxPixelsPerLine / 2) : 0);
         Vector3 correcpos = Vector3.right * precentr;
         Vector3 yUp = Vector3.up * 5;
         Gizmos.DrawLine(transform.position +

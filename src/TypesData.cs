@@ -126,9 +126,8 @@ public class SaveData
 
     public SaveData()
     {
-        var foodPastel = new FoodStored("Bread", 5);
         // A new save starts with 5 Bread.
-        foodStored.Add(foodPastel);
+        foodStored.Add(new FoodStored("Bread", 5));
 
         coins = 100;
         gems = 0;
@@ -147,7 +146,7 @@ public class SaveData
 			}
 			set
 			{
-				_hungry = Mathf.Clamp(value, 0.0f, 100.0f); ;
+				_hungry = Mathf.Clamp(value, 0.0f, 100.0f);
 			}
 		}
 		[SerializeField]

@@ -23,8 +23,7 @@ public struct Connections
 	/// </summary>
 	public void SetCondition(ref string _name, bool _value)
 	{
-		VALVAVEL_Variables valvavel = new VALVAVEL_Variables(ref _name, _value);
-		conditions.Add(valvavel);
+		conditions.Add(new VALVAVEL_Variables(ref _name, _value));
 	}
 }
 
