@@ -4,12 +4,12 @@ using UnityEngine;
 public sealed class EvolutionState : FSM.StateBase<EvolutionState>, FSM.FSMState<GameManager>
 {
     /// <summary>
-    /// x holds the flag from before Enter; it is false on a fresh evolution and true when an
-    /// evolution resumes after reload, and the pet gets its inverse.
+    /// wasEvolving holds the flag from before Enter; it is false on a fresh evolution and true when
+    /// an evolution resumes after reload, and the pet gets its inverse.
     /// </summary>
     public void Enter(GameManager entity)
     {
-        bool x = BlackBoard.Instance.saveData.isEvolving;
+        bool wasEvolving = BlackBoard.Instance.saveData.isEvolving;
 
         BlackBoard.Instance.saveData.isEvolving = true;
 
@@ -19,7 +19,7 @@ public sealed class EvolutionState : FSM.StateBase<EvolutionState>, FSM.FSMState
         if (entity.pet != null)
         {
             entity.pet.Sleeping(true, entity.Zzz);
-            entity.pet.EvolutionStart(!x);
+            entity.pet.EvolutionStart(!wasEvolving);
         }
     }
 
@@ -30,15 +30,15 @@ public sealed class EvolutionState : FSM.StateBase<EvolutionState>, FSM.FSMState
 
     public void Exit(GameManager entity)
     {
-        // b is always false here, so the blocker, sleep flag and pet all wake together.
-        bool b = BlackBoard.Instance.saveData.isEvolving = false;
+        // The blocker, sleep flag and pet all wake together.
+        BlackBoard.Instance.saveData.isEvolving = false;
 
-        Singleton<PopUpManager>.Instance.NightBlocker(b, false);
-        BlackBoard.Instance.SetSleep(b);
+        Singleton<PopUpManager>.Instance.NightBlocker(false, false);
+        BlackBoard.Instance.SetSleep(false);
 
         if (entity.pet != null)
         {
-            entity.pet.Sleeping(b, entity.Zzz);
+            entity.pet.Sleeping(false, entity.Zzz);
         }
 
         // Stats are refilled only after the evolving flag is cleared.
