@@ -284,7 +284,7 @@ public class GameManager : Singleton<GameManager>
 
         var node = death ? evolutionTree.anyNode : currentNode;
 
-        var bxs = new List<BaseObjects>();
+        var roomObjects = new List<BaseObjects>();
 
         // Legendary pets weigh the furniture, floor and wall in each stored room; other pets weigh
         // the food qualities eaten.
@@ -294,10 +294,10 @@ public class GameManager : Singleton<GameManager>
             {
                 if (r.GetStored != null)
                 {
-                    bxs.Add(Singleton<ManagerShop>.Instance.GetFurnitureData(r.GetStored.nameObjectLeft));
-                    bxs.Add(Singleton<ManagerShop>.Instance.GetFurnitureData(r.GetStored.nameObjectRight));
-                    bxs.Add(Singleton<ManagerShop>.Instance.GetFurnitureData(r.GetStored.nameFloor));
-                    bxs.Add(Singleton<ManagerShop>.Instance.GetFurnitureData(r.GetStored.nameWall));
+                    roomObjects.Add(Singleton<ManagerShop>.Instance.GetFurnitureData(r.GetStored.nameObjectLeft));
+                    roomObjects.Add(Singleton<ManagerShop>.Instance.GetFurnitureData(r.GetStored.nameObjectRight));
+                    roomObjects.Add(Singleton<ManagerShop>.Instance.GetFurnitureData(r.GetStored.nameFloor));
+                    roomObjects.Add(Singleton<ManagerShop>.Instance.GetFurnitureData(r.GetStored.nameWall));
                 }
             }
         }
@@ -314,7 +314,7 @@ public class GameManager : Singleton<GameManager>
             {
                 if (pet.isLegend)
                 {
-                    foreach(var b in bxs)
+                    foreach(var b in roomObjects)
                     {
                         if(b.quality == BaseObjects.Quality.Q1)
                         {
@@ -411,17 +411,17 @@ public class GameManager : Singleton<GameManager>
     {
         var popos = SingletonScriptableObject<BlackBoard>.Instance.saveData.dataPix.popos;
         // Only droppings with a state above zero count; the rest stay in the list after cleanup.
-        var coata = popos.FindAll(x => x.popoState > 0);
+        var shownPopos = popos.FindAll(x => x.popoState > 0);
 
-        if (coata.Count > 0)
+        if (shownPopos.Count > 0)
         {
-            GameAnalyticsManager.SendDesignEvent(GameAnalyticsManager.Category.action, "clean:clean", coata.Count);
+            GameAnalyticsManager.SendDesignEvent(GameAnalyticsManager.Category.action, "clean:clean", shownPopos.Count);
 
             pet.ClearPopo(bocadilloClear);
         }
         else
         {
-            GameAnalyticsManager.SendDesignEvent(GameAnalyticsManager.Category.action, "clean:reject", coata.Count);
+            GameAnalyticsManager.SendDesignEvent(GameAnalyticsManager.Category.action, "clean:reject", shownPopos.Count);
         }
 
         // Walks backwards so removing items doesn't skip the next one.

@@ -18,10 +18,10 @@ public class MainMenu : MonoBehaviour
     [SerializeField] private ActionUI backAbout;
     
     private event System.Action onEscPressed;
-    BlackBoard b;
+    BlackBoard blackBoard;
     private void Awake()
     {
-        b = BlackBoard.Instance;
+        blackBoard = BlackBoard.Instance;
         AuthCallback(null);
     }
 
@@ -85,7 +85,7 @@ public class MainMenu : MonoBehaviour
     private void Play(Vector3 pos, ActionUI obj)
     {
         SoundManager.Instance.PlayEffect("Button");
-        b.LoadScene("Game", 0);
+        blackBoard.LoadScene("Game", 0);
     }
 
     private void PixBook(Vector3 pos, ActionUI obj)

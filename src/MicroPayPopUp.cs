@@ -56,12 +56,12 @@ public class MicroPayPopUp : PopUp {
                 if (!string.IsNullOrEmpty(item.data.id))
                 {
                     products.Add(item.data);
-                    item.actionUI.onClickUp += Button2;
+                    item.actionUI.onClickUp += ButtonPurchasePressed;
                 }
                 else
                 {
                     item.SetPrize(LocalizationManager.GetLocalizedText("KEY_MICRO_FREE"));
-                    item.actionUI.onClickUp += Button1;
+                    item.actionUI.onClickUp += ButtonVideoPressed;
                 }
             }
             else
@@ -69,12 +69,12 @@ public class MicroPayPopUp : PopUp {
                 if (!string.IsNullOrEmpty(item.data.id))
                 {
                     item.SetPrize("'" + item.data.id);
-                    item.actionUI.onClickUp += Button3;
+                    item.actionUI.onClickUp += ButtonGemsPressed;
                 }
                 else
                 {
                     item.SetPrize(LocalizationManager.GetLocalizedText("KEY_MICRO_FREE"));
-                    item.actionUI.onClickUp += Button1;
+                    item.actionUI.onClickUp += ButtonVideoPressed;
                 }
             }
         }
@@ -98,7 +98,7 @@ public class MicroPayPopUp : PopUp {
         }
     }
 
-    void Button1(Vector3 pos, ActionUI obj)
+    void ButtonVideoPressed(Vector3 pos, ActionUI obj)
     {
         position = pos;
         rewardVideo = obj.GetComponent<MicroShopDataButton>().data.reward;
@@ -122,14 +122,14 @@ public class MicroPayPopUp : PopUp {
         NotesManager.Instance.SetText(LocalizationManager.GetLocalizedText("KEY_CONECTION_FAIL"));
     }
 
-    void Button2(Vector3 pos, ActionUI obj) {
+    void ButtonPurchasePressed(Vector3 pos, ActionUI obj) {
         string data = obj.GetComponent<MicroShopDataButton>().data.id;
         iapManager.OnPurchaseClicked(data);
         if (isCustomPack)
             Close();
     }
 
-    void Button3(Vector3 pos, ActionUI obj)
+    void ButtonGemsPressed(Vector3 pos, ActionUI obj)
     {
         var curData = obj.GetComponent<MicroShopDataButton>().data;
         if (!isHardCoin)

@@ -47,7 +47,7 @@ public sealed class OpenShop : StateBase<OpenShop>, FSMState<TutorialManager>
         Singleton<GameManager>.Instance.uiController.Contain.SetActive(true);
         Singleton<GameManager>.Instance.uiController.shop.transform.parent = Singleton<GameManager>.Instance.uiController.Contain.transform;
     }
-    private void ButtonPressed(Vector3 PoPoState, ActionUI obj)
+    private void ButtonPressed(Vector3 position, ActionUI obj)
     {
         GameAnalyticsManager.SendFTUE(GameAnalyticsManager.FTUE.Tutorial_shop_open);
         // No save here, so quitting with the shop open restarts the chain from this step.

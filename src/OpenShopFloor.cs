@@ -43,7 +43,7 @@ public sealed class OpenShopFloor : StateBase<OpenShopFloor>, FSMState<TutorialM
         Singleton<GameManager>.Instance.uiController.Contain.SetActive(true);
         Singleton<GameManager>.Instance.uiController.shop.transform.parent = Singleton<GameManager>.Instance.uiController.Contain.transform;
     }
-    private void ButtonPressed(Vector3 PoPoState, ActionUI obj)
+    private void ButtonPressed(Vector3 position, ActionUI obj)
     {
         _entity.ChangeState(ShopTutoFloor.Instance);
     }

@@ -42,7 +42,7 @@ public sealed class OpenShopFood : StateBase<OpenShopFood>, FSMState<TutorialMan
         Singleton<GameManager>.Instance.uiController.Contain.SetActive(true);
         Singleton<GameManager>.Instance.uiController.shop.transform.parent = Singleton<GameManager>.Instance.uiController.Contain.transform;
     }
-    private void ButtonPressed(Vector3 PoPoState, ActionUI obj)
+    private void ButtonPressed(Vector3 position, ActionUI obj)
     {
         // Moves to the kitchen before the food lesson starts.
         Singleton<GameManager>.Instance.uiController.bgScroller.GoToRoom(TypeRooms.Kitchen);

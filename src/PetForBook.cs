@@ -14,10 +14,10 @@ public class PetForBook : BaseController
 	/// old component is destroyed.
 	/// </summary>
 	public static PetForBook SwitchComponent(BaseController where){
-		var component1 =  where.gameObject.AddComponent<PetForBook>();
-		component1.data = where.data;	
+		var bookPet =  where.gameObject.AddComponent<PetForBook>();
+		bookPet.data = where.data;	
 		Destroy(where);
-		return component1;	
+		return bookPet;	
 	}
 
 	protected override void Awake() {

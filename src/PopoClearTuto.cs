@@ -44,7 +44,7 @@ public sealed class PopoClearTuto : StateBase<PopoClearTuto>, FSMState<TutorialM
     /// <summary>
     /// The Vector3 parameter is unused; only the press matters.
     /// </summary>
-    private void ButtonPressed(Vector3 PoPoState, ActionUI obj)
+    private void ButtonPressed(Vector3 position, ActionUI obj)
     {
         GameAnalyticsManager.SendFTUE(GameAnalyticsManager.FTUE.Tutorial_clean);
         SaveData data = SingletonScriptableObject<BlackBoard>.Instance.saveData;

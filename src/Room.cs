@@ -189,12 +189,12 @@ public class Room : MonoBehaviour
     {
         wall.sprite = Singleton<ManagerShop>.Instance.GetFurnitureData(stored.nameWall).realSprite;
         floor.sprite = Singleton<ManagerShop>.Instance.GetFurnitureData(stored.nameFloor).realSprite;
-        var dataFuni = Singleton<ManagerShop>.Instance.GetFurnitureData(stored.nameObjectLeft);
-        this.objectLeft.transform.localPosition = dataFuni.localPosition;
-        objectLeft.sprite = dataFuni.realSprite;
-        var dataFuni2 = Singleton<ManagerShop>.Instance.GetFurnitureData(stored.nameObjectRight);
-        this.objectRight.transform.localPosition = dataFuni2.localPosition;
-        objectRight.sprite = dataFuni2.realSprite;
+        var dataFuniLeft = Singleton<ManagerShop>.Instance.GetFurnitureData(stored.nameObjectLeft);
+        this.objectLeft.transform.localPosition = dataFuniLeft.localPosition;
+        objectLeft.sprite = dataFuniLeft.realSprite;
+        var dataFuniRight = Singleton<ManagerShop>.Instance.GetFurnitureData(stored.nameObjectRight);
+        this.objectRight.transform.localPosition = dataFuniRight.localPosition;
+        objectRight.sprite = dataFuniRight.realSprite;
         prevStored = new RoomStored(stored);
         focused = false;
         if (GetType() == typeof(Room))

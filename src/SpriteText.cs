@@ -184,26 +184,26 @@ public class SpriteText : MonoBehaviour
     private void Align(Line line)
     {
         float spacings = line.spacing;
-        int corridor = 0;
-        float isOdd = 0;
+        int halfWidths = 0;
+        float evenPad = 0;
         switch (alignment)
         {
             case Alignment.Center:
-                corridor = -1;
+                halfWidths = -1;
                 // Centre shifts by -(width/2), and by 0.5 more when the width is even. A width of
                 // 10 shifts by -5.5 and a width of 9 shifts by -4.5.
-                isOdd = (Math.Abs(spacings % 2) < float.Epsilon ? .5f : 0);
+                evenPad = (Math.Abs(spacings % 2) < float.Epsilon ? .5f : 0);
                 break;
             case Alignment.Right:
                 // Right alignment shifts each letter left by the full line width.
-                corridor = -2;
+                halfWidths = -2;
                 break;
             default:
                 break;
         }
         for (int i = line.leters.Count - 1; i >= 0; i--)
         {
-            line.leters[i].transform.Translate((spacings / 2 + isOdd) * corridor, 0, 0);
+            line.leters[i].transform.Translate((spacings / 2 + evenPad) * halfWidths, 0, 0);
         }
     }
 }
