@@ -79,7 +79,7 @@ public class FriendViewer : MonoBehaviour {
     {
         // The result comes back on a continuation on the main thread, and the button is only updated
         // when the task has succeeded; no likes stored counts 0.
-        Singleton<FireBaseManager>.Instance.GetSocialTableReference(id).Child("likes").GetValueAsync().ContinueWithOnMainThread(task => {
+        Singleton<FireBaseManager>.Instance.GetSocialTableReference(id).Child(FireBaseDataBaseManager.likesKey).GetValueAsync().ContinueWithOnMainThread(task => {
             if (task.IsCompleted && !task.IsFaulted)
             {
                 button.SetLikes(Convert.ToInt64(task.Result.Value).ToString());
