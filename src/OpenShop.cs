@@ -14,10 +14,10 @@ public sealed class OpenShop : StateBase<OpenShop>, FSMState<TutorialManager>
     public void Enter(TutorialManager entity)
     {
         // Skips once progress is past OpenShop; since this step never advances progress, only
-        // ShopTuto1 completing lets a reload skip it.
+        // ShopTutoFurniture completing lets a reload skip it.
         if(SingletonScriptableObject<BlackBoard>.Instance.saveData.tutorialState>TutorialState.OpenShop)
         {
-        entity.ChangeState(ShopTuto1.Instance);
+        entity.ChangeState(ShopTutoFurniture.Instance);
         return;
         }
         _entity = entity;
@@ -51,6 +51,6 @@ public sealed class OpenShop : StateBase<OpenShop>, FSMState<TutorialManager>
     {
         GameAnalyticsManager.SendFTUE(GameAnalyticsManager.FTUE.Tutorial_shop_open);
         // No save here, so quitting with the shop open restarts the chain from this step.
-        _entity.ChangeState(ShopTuto1.Instance);
+        _entity.ChangeState(ShopTutoFurniture.Instance);
     }
 }

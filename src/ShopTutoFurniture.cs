@@ -4,11 +4,11 @@ using UnityEngine;
 /// <summary>
 /// Walls lesson inside the open shop: pick the category, then pick an item.
 /// </summary>
-public sealed class ShopTuto1 : StateBase<ShopTuto1>, FSMState<TutorialManager>
+public sealed class ShopTutoFurniture : StateBase<ShopTutoFurniture>, FSMState<TutorialManager>
 {
     private TutorialManager _entity;
     ShopPopUp shop;
-    public ShopTuto1()
+    public ShopTutoFurniture()
     {
     }
     
