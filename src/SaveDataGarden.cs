@@ -43,8 +43,7 @@ public class Seed {
         this.timeBorn = UnbiasedTime.Instance.Now().AddMinutes(minutesToMadure);
         // The ripe window is measured from timeBorn. 20 minutes to die with a 50% increase gives
         // timeToDie = timeBorn + 30 minutes.
-        minutesToMadure = seed.minutesToDie + (plantPotLevel.incrementTimeToDiePercent / 100f) * seed.minutesToDie;
-        this.timeToDie = timeBorn.AddMinutes(minutesToMadure);
+        this.timeToDie = timeBorn.AddMinutes(seed.minutesToDie + (plantPotLevel.incrementTimeToDiePercent / 100f) * seed.minutesToDie);
     }
 
 }
