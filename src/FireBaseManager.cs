@@ -58,16 +58,16 @@ public class FireBaseManager : Singleton<FireBaseManager>
         fbauth.SignInFacebook(tockenFB,WriteUserDB);
     }
 
-    public void GetConnectionAsync(Action<string> onGetRanking)
+    public void GetConnectionAsync(Action<string> onGetConnection)
     {
-        StartCoroutine(GetConnection(onGetRanking));
+        StartCoroutine(GetConnection(onGetConnection));
     }
 
     /// <summary>
     /// Polls the login flag every 0.5 s of unscaled time, so a paused timeScale does not stall it.
     /// It gives up once 10 s have accumulated (20 waits) and passes "Completed" or "TimeOut".
     /// </summary>
-    private IEnumerator GetConnection(Action<string> onGetRanking)
+    private IEnumerator GetConnection(Action<string> onGetConnection)
     {
         bool complete = true;
         float time = 0;
@@ -83,11 +83,11 @@ public class FireBaseManager : Singleton<FireBaseManager>
         }
         if (complete)
         {
-            onGetRanking("Completed");
+            onGetConnection("Completed");
         }
         else
         {
-            onGetRanking("TimeOut");
+            onGetConnection("TimeOut");
         }
     }
 
