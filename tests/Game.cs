@@ -88,7 +88,7 @@ namespace Tests
         public void Dispose()
         {
             Host.Quit();
-            // A script that threw is logged by the engine and the run goes on; no job may rest on one.
+            // A script that threw is logged by the engine and the run goes on; no test may pass over one.
             Assert.DoesNotContain("Exception: ", Log.ToString());
         }
     }
