@@ -44,10 +44,10 @@ public sealed class Paseando : FSM.StateBase<Paseando>, FSM.FSMState<GameManager
                 LocalizationManager.GetLocalizedText("KEY_PASEO_RETRY"), string.Empty);
     }
 
-    private void OnScrollerStateChange(bool obj)
+    private void OnScrollerStateChange(bool active)
     {
         // Keeps the scroller off if something turns it back on during the walk.
-        if (obj)
+        if (active)
         {
             own.uiController.ActiveScroller(false);
         }
