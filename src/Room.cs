@@ -93,10 +93,9 @@ public class Room : MonoBehaviour
 
             SingletonScriptableObject<BlackBoard>.Instance.saveData.rooms.Add(stored);
         }
-        // SetDefault reads stored, so stored must be loaded or created before this call.
+        // SetDefault reads stored, so stored must be loaded or created before this call. It also
+        // makes prevStored a separate copy, so previews do not touch the saved room until Save.
         SetDefault();
-        // prevStored is a separate copy, so previews do not touch the saved room until Save.
-        prevStored = new RoomStored(stored);
     }
 
     public void Set(Furniture furni)
